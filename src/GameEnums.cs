@@ -133,5 +133,9 @@ public enum eTeenPattiGameState
     Playing_InsideGame,
     Playing_ShowGiven,
     Playing_AwardingWinner,
-    Playing_In_TimeCounter
+    Playing_In_TimeCounter,
+    Start_New_Game,
+    Pre_Start_Counter,
+    Post_Counter_Show_Timer,
+    Destroy_Table_77 = 77
 }

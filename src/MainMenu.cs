@@ -277,6 +277,16 @@ public class MainMenu : GUIItemsManager
 
     void SetStateFacebookLogInButtons()
     {
+        if (CFacebookHelper.Instance._LoggedIn)
+        {
+            _FacebookLogIn.gameObject.SetActive(false);
+            _FacebookLogOut.gameObject.SetActive(true);
+        }
+        else
+        {
+            _FacebookLogIn.gameObject.SetActive(true);
+            _FacebookLogOut.gameObject.SetActive(false);
+        }
     }
 
     void OnDestroy()

@@ -848,7 +848,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
                 ePlayerState ePlayerStateLoc = ePlayerState.WaitingToJoinTheGame;
                 // Any state not strictly between WaitingToJoinTheGame and MaxPlayerState is
                 // treated as WaitingToJoinTheGame.
-                if (iPlayerState > (int)ePlayerState.WaitingToJoinTheGame && iPlayerState < (int)ePlayerState.MaxPlayerState)
+                if (iPlayerState > (int)ePlayerState.WaitingToJoinTheGame && iPlayerState < (int)ePlayerState.MaxPlayerStates)
                     ePlayerStateLoc = (ePlayerState)iPlayerState;
 
                 if (iPlayerIDOfInfo == TeenPattiGameplayHandler.Instance._selfPlayerHandler._iNetworkSeatingPositionID)
@@ -1145,7 +1145,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
 
             int iPlayerState = (int)arrOtherPlayerInfos[i].GetField("playerState").f;
             ePlayerState ePlayerStateLoc = ePlayerState.WaitingToJoinTheGame;
-            if (iPlayerState > (int)ePlayerState.WaitingToJoinTheGame && iPlayerState < (int)ePlayerState.MaxPlayerState)
+            if (iPlayerState > (int)ePlayerState.WaitingToJoinTheGame && iPlayerState < (int)ePlayerState.MaxPlayerStates)
                 ePlayerStateLoc = (ePlayerState)iPlayerState;
 
             if (iPlayerIDOfInfo == TeenPattiGameplayHandler.Instance._selfPlayerHandler._iNetworkSeatingPositionID)
@@ -1402,7 +1402,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
         {
             // For self, only pack and show are acted on; other steps were already shown locally
             // when self made them.
-            if ((iStepTaken == (int)ePlayerStepType.Packed) || (iStepTaken == (int)ePlayerStepType.Show))
+            if ((iStepTaken == (int)ePlayerStepType.Pack) || (iStepTaken == (int)ePlayerStepType.Show))
             {
                 // On non-TwentyTwenty tables without show time, the step is applied at once. With
                 // show time on any table, the show waits one second and is then displayed.
@@ -1438,7 +1438,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
 
         // A pack does not move the turn here, since the server sends the next turn in a separate
         // event.
-        if (iStepTaken != (int)ePlayerStepType.Packed)
+        if (iStepTaken != (int)ePlayerStepType.Pack)
         {
             NextHandLocalSimulation(iNextHand);
         }

@@ -64,7 +64,7 @@ public class SelfPlayerHandler : PlayerHandlerBase
     /// balance; bUpdateOnTheServer is not read here.
     /// </summary>
     public void UpdateChipsWithPlayerAction(long ChipsToAddOrRemoveFromTotalChips, bool addToTheValue,
-                                            bool bUpdateOnTheServer)
+                                            bool bUpdateOnTheServer = true)
     {
         if (addToTheValue)
         {

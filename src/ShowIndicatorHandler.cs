@@ -4,7 +4,7 @@ using CAnimationFramework;
 
 public class ShowIndicatorHandler : MonoBehaviour {
 
-	CAction.CActionSet mSet;
+	CAnimationFramework.CAction.CActionSet mSet;
 	bool mbEnabled;
 	SpriteRenderer mSpriteRenderer;
 	bool mbFirstTime = true;

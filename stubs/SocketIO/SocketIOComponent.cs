@@ -1,0 +1,185 @@
+// Replacement for the Unity Socket.IO client (SocketIO.SocketIOComponent, SocketIO.SocketIOEvent).
+// It speaks Socket.IO 2 text frames over WebSocketSharp: "0{...}" open, "40" connect, "2" ping every
+// 25 s answered by "3", events as 42["NAME",{...}]. Emits made before the connection is open are
+// queued; frames arrive on WebSocket threads and reach the handlers in Update, on the main loop.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Text.Json;
+using System.Threading;
+using UnityEngine;
+using WebSocketSharp;
+
+namespace SocketIO
+{
+    public class SocketIOEvent
+    {
+        public string name;
+        public JSONObject data;
+
+        public SocketIOEvent(string name, JSONObject data = null)
+        {
+            this.name = name;
+            this.data = data;
+        }
+    }
+
+    public class SocketIOComponent : MonoBehaviour
+    {
+        public string url = "ws://localhost:4567/socket.io/?EIO=3&transport=websocket";
+        public float reconnectDelay = 5f;
+        public float pingInterval = 25f;
+
+        readonly Dictionary<string, List<Action<SocketIOEvent>>> mHandlers = new Dictionary<string, List<Action<SocketIOEvent>>>();
+        readonly ConcurrentQueue<SocketIOEvent> mReceived = new ConcurrentQueue<SocketIOEvent>();
+        readonly ConcurrentQueue<string> mPending = new ConcurrentQueue<string>();
+        readonly object mSendLock = new object();
+        WebSocket mSocket;
+        Timer mPingTimer;
+        volatile bool mbConnected;
+        float mfLastConnectAttempt;
+
+        public bool IsConnected
+        {
+            get { return mbConnected; }
+        }
+
+        void Start()
+        {
+            Connect();
+        }
+
+        void Connect()
+        {
+            mfLastConnectAttempt = Time.time;
+            mSocket = new WebSocket(url);
+            mSocket.Log.Output = (data, file) => { };
+            mSocket.OnMessage += (sender, e) => OnFrame(e.Data);
+            mSocket.OnClose += (sender, e) =>
+            {
+                mbConnected = false;
+                mPingTimer?.Dispose();
+                mReceived.Enqueue(new SocketIOEvent("disconnect"));
+            };
+            WebSocket socket = mSocket;
+            System.Threading.Tasks.Task.Run(() => socket.Connect());
+        }
+
+        void OnFrame(string frame)
+        {
+            if (frame.StartsWith("0"))
+            {
+                mPingTimer = new Timer(_ => SendFrame("2"), null, TimeSpan.FromSeconds(pingInterval), TimeSpan.FromSeconds(pingInterval));
+            }
+            else if (frame.StartsWith("40"))
+            {
+                lock (mSendLock)
+                {
+                    mbConnected = true;
+                    while (mPending.TryDequeue(out string pending))
+                    {
+                        mSocket.Send(pending);
+                    }
+                }
+                mReceived.Enqueue(new SocketIOEvent("connect"));
+            }
+            else if (frame.StartsWith("2"))
+            {
+                SendFrame("3");
+            }
+            else if (frame.StartsWith("42"))
+            {
+                JSONObject packet = new JSONObject(frame.Substring(2));
+                mReceived.Enqueue(new SocketIOEvent(packet.list[0].str, packet.list.Count > 1 ? packet.list[1] : null));
+            }
+        }
+
+        void SendFrame(string frame)
+        {
+            try
+            {
+                mSocket.Send(frame);
+            }
+            catch (Exception e)
+            {
+                Debug.Log("Socket send failed: " + e.Message);
+            }
+        }
+
+        public void On(string ev, Action<SocketIOEvent> callback)
+        {
+            if (!mHandlers.ContainsKey(ev))
+            {
+                mHandlers[ev] = new List<Action<SocketIOEvent>>();
+            }
+            mHandlers[ev].Add(callback);
+        }
+
+        public void Emit(string ev)
+        {
+            EmitPacket("42[" + JsonSerializer.Serialize(ev) + "]");
+        }
+
+        public void Emit(string ev, JSONObject data)
+        {
+            EmitPacket("42[" + JsonSerializer.Serialize(ev) + "," + data + "]");
+        }
+
+        void EmitPacket(string packet)
+        {
+            lock (mSendLock)
+            {
+                if (mbConnected)
+                {
+                    SendFrame(packet);
+                }
+                else
+                {
+                    mPending.Enqueue(packet);
+                }
+            }
+        }
+
+        /// <summary>Runs the local handlers of that name; nothing is sent.</summary>
+        public void EmitEvent(string ev)
+        {
+            Dispatch(new SocketIOEvent(ev));
+        }
+
+        void Dispatch(SocketIOEvent ev)
+        {
+            if (mHandlers.TryGetValue(ev.name, out List<Action<SocketIOEvent>> handlers))
+            {
+                foreach (Action<SocketIOEvent> handler in handlers.ToArray())
+                {
+                    try
+                    {
+                        handler(ev);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
+            }
+        }
+
+        void Update()
+        {
+            while (mReceived.TryDequeue(out SocketIOEvent ev))
+            {
+                Dispatch(ev);
+            }
+            if (mSocket != null && mSocket.ReadyState == WebSocketState.Closed && Time.time - mfLastConnectAttempt >= reconnectDelay)
+            {
+                Connect();
+            }
+        }
+
+        void OnDestroy()
+        {
+            mPingTimer?.Dispose();
+            mSocket?.Close();
+        }
+    }
+}

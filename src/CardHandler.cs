@@ -133,7 +133,7 @@ public class CardHandler
         }
         meCardState = eCARD_STATE.Seeing_Card;
 
-        // Rotation is lerped each frame in OnUpdate; the card reaches Open once x passes 179.
+        // Rotation is lerped each frame in OnUpdate; the card reaches Open once y passes 179.
         mvDestRotation = new Vector3(0.0f, 180.0f, 0.0f);
     }
 
@@ -227,9 +227,9 @@ public class CardHandler
                 }
                 mvRotation = Vector3.Lerp(mvRotation, mvDestRotation, 0.1f);
                 mgoCard.transform.eulerAngles = mvRotation;
-                // Only the x component is checked; the open target (0, 180, 0) changes y, so this
-                // relies on x reaching past 179.
-                if (mvRotation.x > 179.0f)
+                // The open target (0, 180, 0) turns the card on y, so the card is open once y
+                // passes 179.
+                if (mvRotation.y > 179.0f)
                 {
                     meCardState = eCARD_STATE.Open;
                 }

@@ -332,7 +332,7 @@ public class GameAreaUI : GUIItemsManager {
             case "Settings":
                 SoundsHandler.instance.PlaySound(eSoundEventType.ButtonClick);
 
-                UICanvasHandler.Instance.CloseScreen("Pause", null);
+                UICanvasHandler.Instance.CloseScreen("PauseMenu", null);
                 if (_ChatBox.activeSelf) { _ChatBox.SetActive(false); }
 
                 UICanvasHandler.Instance.LoadScreen("Settings", null);

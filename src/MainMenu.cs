@@ -173,13 +173,16 @@ public class MainMenu : GUIItemsManager
 
     void PlayNow()
     {
-        // Needs strictly more than 500 chips. At 500 or fewer nothing happens and no message is
-        // shown.
+        // Needs strictly more than 500 chips. At 500 or fewer the insufficient chips popup opens.
         if (SelfPlayerProfileDataHandler.Instance.TotalChipsWithThePlayer > 500)
         {
             PlayerPrefs.SetInt(GameConstants.PrefNameIsPrivateTable, 0);
             PlayerPrefs.SetInt(GameConstants.PrefNameIsCreatingPrivateOrJoining, 0);// both options makes no sense here
             SceneManager.LoadScene("Gameplay");
+        }
+        else
+        {
+            UICanvasHandler.Instance.LoadScreen("InsufficientChips");
         }
     }
 

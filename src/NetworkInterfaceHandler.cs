@@ -652,7 +652,10 @@ public class NetworkInterfaceHandler : MonoBehaviour
     {
         // Uses the static ConnectionFailureHandler.Instance, not the _connectionFailureHandler
         // field set in Start.
-        if (ConnectionFailureHandler.Instance != null) ConnectionFailureHandler.Instance.SetState(eConnectionStatus.PrivateTable_Full);
+        if (ConnectionFailureHandler.Instance != null) {
+            ConnectionFailureHandler.Instance.SetState(eConnectionStatus.PrivateTable_Full);
+            ConnectionFailureHandler.Instance.SetPrivateTableState(socketEvent.data.GetField("tableFullMessage").str);
+        }
     }
     
     public void OnPrivateTableNotFound(SocketIOEvent socketEvent)
@@ -719,9 +722,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
             TeenPattiGameplayHandler.Instance.SetTimeCounterForGameStart(fTimeCounterValue);
 
             long coins = long.Parse(socketEvent.data.GetField("ChipsPerHand").str);
-            // Reads the same field as a number, while the line above reads it as a string. If the
-            // server sends a string, .f stays 0, so CoinsPerChaal becomes 0.
-            TeenPattiGameplayHandler.Instance.CoinsPerChaal = (long)socketEvent.data.GetField("ChipsPerHand").f;
+            TeenPattiGameplayHandler.Instance.CoinsPerChaal = coins;
 
         }
 

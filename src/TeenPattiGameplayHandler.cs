@@ -604,7 +604,6 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
         }
         GameObject goTemp = (GameObject)Instantiate(_goMoneyWithCoin);
         MoneyWithCoinHandler moneyWithCoinHandler = goTemp.GetComponent<MoneyWithCoinHandler>();
-        _selfPlayerHandler.UpdateChipsWithPlayerAction(miCoinsPerChaal, false);
 
         Debug.Log(" $$$$$$$$$$$$$$$$$ In OnSomePlayerNormalSideShow");
 
@@ -612,10 +611,11 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
         if (iPlayerSeatingID == _selfPlayerHandler._iNetworkSeatingPositionID)
         {
             // When self is the requester and cannot cover a chaal, it stops before the coin
-            // animation. The chaal has already been passed to UpdateChipsWithPlayerAction above.
+            // animation. Only the requester pays the chaal.
             if (SelfPlayerProfileDataHandler.Instance.TotalChipsWithThePlayer < miCoinsPerChaal)
                 return;
             vtempPos = _selfPlayerHandler.getPosition();
+            _selfPlayerHandler.UpdateChipsWithPlayerAction(miCoinsPerChaal, false);
         }
         else
         {

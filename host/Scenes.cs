@@ -202,7 +202,10 @@ namespace TeenPattiHost
             }
             cards._arrAllCardsData.Add(Card(cardMeshes.transform, eCARD_TYPE.Closed, 0));
 
-            Add<GameBGscaling>("TableBackground", null).transform.localScale = new Vector3(1, 1, 0.0604f);
+            GameBGscaling background = Add<GameBGscaling>("TableBackground", null);
+            background._Xscale = 1f;
+            background._Yscale = 1f;
+            background.transform.localScale = new Vector3(1, 1, 0.0604f);
             GameObject table = Node("Table", null);
 
             TeenPattiGameplayHandler gameplay = Add<TeenPattiGameplayHandler>("TeenPattiGameplayHandler", null);

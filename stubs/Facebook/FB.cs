@@ -1,11 +1,13 @@
 // Plain stand-in for the Facebook SDK, a sign-in service that is not rebuilt here. It signs in the
 // user its settings name (environment variables TEENPATTI_FB_ID and TEENPATTI_FB_NAME), answers
 // "cancelled" when none is set, answers /me with that name and a picture request with a blank
-// placeholder texture. Nothing leaves this machine.
+// placeholder texture. Nothing leaves this machine. As with the SDK, answers come back later, on
+// the main loop (the next frame), not inside the call.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Facebook.Unity
 {
@@ -57,6 +59,33 @@ namespace Facebook.Unity
         public string UserId { get; internal set; }
     }
 
+    class FacebookCallbacks : MonoBehaviour
+    {
+        internal static readonly List<Action> sPending = new List<Action>();
+        static FacebookCallbacks sRunner;
+
+        internal static void Later(Action callback)
+        {
+            if (sRunner == null)
+            {
+                GameObject go = new GameObject("FacebookSDK");
+                Object.DontDestroyOnLoad(go);
+                sRunner = go.AddComponent<FacebookCallbacks>();
+            }
+            sPending.Add(callback);
+        }
+
+        void Update()
+        {
+            Action[] due = sPending.ToArray();
+            sPending.Clear();
+            foreach (Action callback in due)
+            {
+                callback();
+            }
+        }
+    }
+
     public static class FB
     {
         public static bool IsInitialized { get; private set; }
@@ -69,7 +98,7 @@ namespace Facebook.Unity
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity, string authResponse)
         {
             IsInitialized = true;
-            onInitComplete?.Invoke();
+            FacebookCallbacks.Later(() => onInitComplete?.Invoke());
         }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
@@ -77,39 +106,37 @@ namespace Facebook.Unity
             string id = Environment.GetEnvironmentVariable("TEENPATTI_FB_ID");
             if (string.IsNullOrEmpty(id))
             {
-                callback?.Invoke(new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
+                FacebookCallbacks.Later(() => callback?.Invoke(new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" }));
                 return;
             }
             AccessToken.CurrentAccessToken = new AccessToken { TokenString = Guid.NewGuid().ToString("N"), UserId = id };
-            callback?.Invoke(new Result
+            string raw = JsonSerializer.Serialize(new Dictionary<string, object>
             {
-                RawResult = JsonSerializer.Serialize(new Dictionary<string, object>
-                {
-                    ["user_id"] = id,
-                    ["access_token"] = AccessToken.CurrentAccessToken.TokenString,
-                    ["granted_permissions"] = permissions
-                })
+                ["user_id"] = id,
+                ["access_token"] = AccessToken.CurrentAccessToken.TokenString,
+                ["granted_permissions"] = permissions
             });
+            FacebookCallbacks.Later(() => callback?.Invoke(new Result { RawResult = raw }));
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
         {
             if (!IsLoggedIn)
             {
-                callback?.Invoke(new Result { Error = "Not logged in" });
+                FacebookCallbacks.Later(() => callback?.Invoke(new Result { Error = "Not logged in" }));
             }
             else if (query.StartsWith("/me/picture"))
             {
-                callback?.Invoke(new Result { RawResult = "{}", Texture = new Texture2D(128, 128) });
+                FacebookCallbacks.Later(() => callback?.Invoke(new Result { RawResult = "{}", Texture = new Texture2D(128, 128) }));
             }
             else if (query.StartsWith("/me"))
             {
                 string name = Environment.GetEnvironmentVariable("TEENPATTI_FB_NAME") ?? "";
-                callback?.Invoke(new Result { RawResult = JsonSerializer.Serialize(new { name, id = AccessToken.CurrentAccessToken.UserId }) });
+                FacebookCallbacks.Later(() => callback?.Invoke(new Result { RawResult = JsonSerializer.Serialize(new { name, id = AccessToken.CurrentAccessToken.UserId }) }));
             }
             else
             {
-                callback?.Invoke(new Result { Error = "Unknown request " + query });
+                FacebookCallbacks.Later(() => callback?.Invoke(new Result { Error = "Unknown request " + query }));
             }
         }
 
@@ -122,7 +149,7 @@ namespace Facebook.Unity
         {
             public static void RefreshCurrentAccessToken(FacebookDelegate<IAccessTokenRefreshResult> callback)
             {
-                callback?.Invoke(IsLoggedIn ? new Result { RawResult = "{}" } : new Result { Error = "Not logged in" });
+                FacebookCallbacks.Later(() => callback?.Invoke(IsLoggedIn ? new Result { RawResult = "{}" } : new Result { Error = "Not logged in" }));
             }
         }
     }

@@ -224,6 +224,7 @@ namespace GameServer
                     result = await mSocket.ReceiveAsync(buffer, CancellationToken.None);
                     if (result.MessageType == WebSocketMessageType.Close)
                     {
+                        await mSocket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None);
                         return null;
                     }
                     frame.Append(Encoding.UTF8.GetString(buffer, 0, result.Count));

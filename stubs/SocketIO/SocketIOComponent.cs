@@ -1,14 +1,18 @@
 // Replacement for the Unity Socket.IO client (SocketIO.SocketIOComponent, SocketIO.SocketIOEvent).
-// It speaks Socket.IO 2 text frames over WebSocketSharp: "0{...}" open, "40" connect, "2" ping every
-// 25 s answered by "3", events as 42["NAME",{...}]. Emits made before the connection is open are
-// queued; frames arrive on WebSocket threads and reach the handlers in Update, on the main loop.
+// It speaks Socket.IO 2 text frames over .NET's ClientWebSocket: "0{...}" open, "40" connect, "2"
+// ping every 25 s answered by "3", events as 42["NAME",{...}]. Emits made before the connection is
+// open are queued; frames arrive on WebSocket threads and reach the handlers in Update, on the main
+// loop. (WebSocketSharp's client stops delivering frames after its first connection on .NET, whose
+// delegates lack BeginInvoke, so it is not used.)
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Text.Json;
 using System.Threading;
 using UnityEngine;
-using WebSocketSharp;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading.Tasks;
 
 namespace SocketIO
 {
@@ -34,7 +38,8 @@ namespace SocketIO
         readonly ConcurrentQueue<SocketIOEvent> mReceived = new ConcurrentQueue<SocketIOEvent>();
         readonly ConcurrentQueue<string> mPending = new ConcurrentQueue<string>();
         readonly object mSendLock = new object();
-        WebSocket mSocket;
+        ClientWebSocket mSocket;
+        volatile bool mbClosed;
         Timer mPingTimer;
         volatile bool mbConnected;
         float mfLastConnectAttempt;
@@ -51,18 +56,43 @@ namespace SocketIO
 
         void Connect()
         {
+            mbClosed = false;
             mfLastConnectAttempt = Time.time;
-            mSocket = new WebSocket(url);
-            mSocket.Log.Output = (data, file) => { };
-            mSocket.OnMessage += (sender, e) => OnFrame(e.Data);
-            mSocket.OnClose += (sender, e) =>
+            ClientWebSocket socket = new ClientWebSocket();
+            mSocket = socket;
+            Task.Run(() => Run(socket));
+        }
+
+        async Task Run(ClientWebSocket socket)
+        {
+            try
             {
-                mbConnected = false;
-                mPingTimer?.Dispose();
-                mReceived.Enqueue(new SocketIOEvent("disconnect"));
-            };
-            WebSocket socket = mSocket;
-            System.Threading.Tasks.Task.Run(() => socket.Connect());
+                await socket.ConnectAsync(new Uri(url), CancellationToken.None);
+                byte[] buffer = new byte[8192];
+                StringBuilder frame = new StringBuilder();
+                while (socket.State == WebSocketState.Open)
+                {
+                    WebSocketReceiveResult result = await socket.ReceiveAsync(buffer, CancellationToken.None);
+                    if (result.MessageType == WebSocketMessageType.Close)
+                    {
+                        break;
+                    }
+                    frame.Append(Encoding.UTF8.GetString(buffer, 0, result.Count));
+                    if (result.EndOfMessage)
+                    {
+                        OnFrame(frame.ToString());
+                        frame.Clear();
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.Log("Socket: " + e.Message);
+            }
+            mbConnected = false;
+            mPingTimer?.Dispose();
+            mbClosed = true;
+            mReceived.Enqueue(new SocketIOEvent("disconnect"));
         }
 
         void OnFrame(string frame)
@@ -78,7 +108,7 @@ namespace SocketIO
                     mbConnected = true;
                     while (mPending.TryDequeue(out string pending))
                     {
-                        mSocket.Send(pending);
+                        SendFrame(pending);
                     }
                 }
                 mReceived.Enqueue(new SocketIOEvent("connect"));
@@ -96,13 +126,16 @@ namespace SocketIO
 
         void SendFrame(string frame)
         {
-            try
+            lock (mSendLock)
             {
-                mSocket.Send(frame);
-            }
-            catch (Exception e)
-            {
-                Debug.Log("Socket send failed: " + e.Message);
+                try
+                {
+                    mSocket.SendAsync(Encoding.UTF8.GetBytes(frame), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+                }
+                catch (Exception e)
+                {
+                    Debug.Log("Socket send failed: " + e.Message);
+                }
             }
         }
 
@@ -170,7 +203,7 @@ namespace SocketIO
             {
                 Dispatch(ev);
             }
-            if (mSocket != null && mSocket.ReadyState == WebSocketState.Closed && Time.time - mfLastConnectAttempt >= reconnectDelay)
+            if (mbClosed && Time.time - mfLastConnectAttempt >= reconnectDelay)
             {
                 Connect();
             }
@@ -179,7 +212,11 @@ namespace SocketIO
         void OnDestroy()
         {
             mPingTimer?.Dispose();
-            mSocket?.Close();
+            ClientWebSocket socket = mSocket;
+            if (socket != null)
+            {
+                Task.Run(() => socket.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None));
+            }
         }
     }
 }

@@ -255,7 +255,7 @@ namespace UnityEngine
                 if (sValues == null || sLoadedFrom != FilePath)
                 {
                     sLoadedFrom = FilePath;
-                    sValues = File.Exists(FilePath)
+                    sValues = File.Exists(FilePath) && new FileInfo(FilePath).Length > 0
                         ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath))
                         : new Dictionary<string, JsonElement>();
                 }

@@ -1084,9 +1084,10 @@ public class NetworkInterfaceHandler : MonoBehaviour
 
             int iActiveHand = (int)socketEvent.data.GetField("ActiveHand").f;
 
-            NextHandLocalSimulation(iActiveHand);
-            // -1 is passed to stop or hide the start countdown while a game is in progress.
+            // -1 is passed to stop or hide the start countdown while a game is in progress. It
+            // closes the hand on every seat, so the turn is given after it.
             TeenPattiGameplayHandler.Instance.SetTimeCounterForGameStart(-1);
+            NextHandLocalSimulation(iActiveHand);
 
             List<JSONObject> arrPlayers = socketEvent.data.GetField("players").list;
             for (int i = 0; i < arrPlayers.Count; i++)

@@ -191,5 +191,37 @@ public abstract class HostTest : IDisposable
         Assert.True(Self._bIsActiveHand);
     }
 
+    /// <summary>Another seat's turn shows as its running timer bar.</summary>
+    protected static bool HasTurn(PlayerHandlerBase seat)
+    {
+        return seat._timefillHandler.gameObject.activeSelf;
+    }
+
+    protected void OtherStep(int seat, int step, int nextHand, string chipsPerHand = "1000", string chipsOnTable = "3000", int showTime = 0)
+    {
+        Server.Send("ON_SOMEPLAYER_STEP_TAKEN", "{\"TableID\":1,\"SeatingId\":" + seat + ",\"StepTaken\":" + step + ",\"NextHand\":" + nextHand
+            + ",\"ChipsPerHand\":\"" + chipsPerHand + "\",\"ChipsOnTable\":\"" + chipsOnTable + "\",\"numRoundInAShow\":1,\"showTime\":" + showTime + "}");
+    }
+
+    /// <summary>Self at seat 1 with Ravi (2) and Meera (3); both have seen, and so has self.</summary>
+    protected void ThreeSeenPlayersAndSelfTurn()
+    {
+        EnterTable();
+        Event("SELF_ON_TABLE_JOIN", "{\"TableID\":1,\"id\":\"Guest\",\"seatingIndex\":1,\"tableState\":1,\"ChipsPerHand\":\"1000\",\"ChipsOnTable\":\"0\",\"clients\":["
+            + Client("Guest", 1, 0) + "," + Client("Ravi", 2, 0) + "," + Client("Meera", 3, 0) + "]}",
+            () => SeatOf(3) != null, "seating");
+        Event("ON_COUNTDOWN_TO_GAME_STARTED", "{\"TableID\":1,\"timeSinceCountDown\":1,\"CoinsPerChaal\":1000}", () => Table.CoinsPerChaal == 1000, "countdown");
+        Event("ON_GAME_STARTED", "{\"TableID\":1,\"ChipsPerHand\":\"1000\",\"ChipsOnTable\":\"1500\",\"ActiveHand\":2,\"clients\":["
+            + Client("Guest", 1, 1, true) + "," + Client("Ravi", 2, 1, true) + "," + Client("Meera", 3, 1, true) + "]}",
+            () => Table._gameState == eTeenPattiGameState.Playing_InsideGame, "game start");
+        Frames(4.5f);
+        Click("SeeCards");
+        OtherStep(2, 0, 3);
+        Until(() => HasTurn(SeatOf(3)), "Meera's turn");
+        OtherStep(3, 0, 1);
+        Until(() => Self._bIsActiveHand, "self turn");
+        Frames(2.2f);
+    }
+
     #endregion
 }

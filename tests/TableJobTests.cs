@@ -73,7 +73,10 @@ public class TableJobTests : HostTest
     public void CountdownAndStartDealTheHand()
     {
         EnterTable();
-        SeatTwo();
+        Event("SELF_ON_TABLE_JOIN", "{\"TableID\":1,\"id\":\"Guest\",\"seatingIndex\":1,\"tableState\":7,\"countdownToStart\":5,\"ChipsPerHand\":\"2000\",\"ChipsOnTable\":\"0\",\"clients\":["
+            + Client("Guest", 1, 0) + "," + Client("Ravi", 2, 0) + "]}", () => SeatOf(2) != null, "seating");
+        Assert.Equal(2000, Table.CoinsPerChaal);
+        Assert.Equal("1K", Area._textCoinsPerChaal.text);
         StartGame(2);
         Assert.Equal("500", Area._textCoinsPerChaal.text);
         Assert.Equal(49500, Chips);

@@ -54,7 +54,8 @@ namespace TeenPattiHost
 
         /// <summary>
         /// Gives every still-empty serialized field of an engine type a blank child object (or a
-        /// blank asset) named after the field. Fields of the game's own types are wired by hand.
+        /// blank asset) named after the field. Fields of the game's own types, and buttons, are wired
+        /// by hand.
         /// </summary>
         public static void Fill(Component owner)
         {
@@ -80,7 +81,7 @@ namespace TeenPattiHost
                     {
                         f.SetValue(owner, new Texture2D(1, 1) { name = name });
                     }
-                    else if (typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly)
+                    else if (typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly && !typeof(Selectable).IsAssignableFrom(type))
                     {
                         f.SetValue(owner, Node(name, owner.transform).AddComponent(type));
                     }

@@ -280,16 +280,8 @@ public class MainMenu : GUIItemsManager
 
     void SetStateFacebookLogInButtons()
     {
-        if (CFacebookHelper.Instance._LoggedIn)
-        {
-            _FacebookLogIn.gameObject.SetActive(false);
-            _FacebookLogOut.gameObject.SetActive(true);
-        }
-        else
-        {
-            _FacebookLogIn.gameObject.SetActive(true);
-            _FacebookLogOut.gameObject.SetActive(false);
-        }
+        _FacebookLogIn.gameObject.SetActive(!CFacebookHelper.Instance._LoggedIn);
+        _FacebookLogOut.gameObject.SetActive(CFacebookHelper.Instance._LoggedIn);
     }
 
     void OnDestroy()

@@ -151,6 +151,17 @@ public abstract class HostTest : IDisposable
         Frames(0.2f);
     }
 
+    /// <summary>Guest creates a private table and the server takes the request.</summary>
+    protected void EnterPrivateTable()
+    {
+        StartServer();
+        GuestToMenu();
+        Click("PrivateTable");
+        Frames(0.1f);
+        Click("CreateTable");
+        WaitSent("ON_PRIVATE_TABLE_CREATE");
+    }
+
     protected void Event(string name, string json, Func<bool> applied, string what)
     {
         Server.Send(name, json);

@@ -160,12 +160,7 @@ public class TableJobTests : HostTest
     [Fact]
     public void DoubleAtAPrivateTable()
     {
-        StartServer();
-        GuestToMenu();
-        Click("PrivateTable");
-        Frames(0.1f);
-        Click("CreateTable");
-        WaitSent("ON_PRIVATE_TABLE_CREATE");
+        EnterPrivateTable();
         Frames(0.2f);
         SeatTwo();
         StartGame(1);
@@ -311,12 +306,7 @@ public class TableJobTests : HostTest
     [Fact]
     public void PrivateTableAnswersReachThePopup()
     {
-        StartServer();
-        GuestToMenu();
-        Click("PrivateTable");
-        Frames(0.1f);
-        Click("CreateTable");
-        WaitSent("ON_PRIVATE_TABLE_CREATE");
+        EnterPrivateTable();
         Event("SELF_ON_PRIVATE_TABLE_CREATED", "{\"tableName\":\"AB12\"}", () => Area._privateTableIDindicator.activeSelf, "table id");
         Assert.Equal("Table id is :  AB12", Area._textPrivateTableID.text);
         Click("Pause");

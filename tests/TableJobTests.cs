@@ -218,6 +218,7 @@ public class TableJobTests : HostTest
         Assert.Contains("\"seatingIdOfOtherPlayer\":\"1\"", WaitSent("ON_NORMAL_SIDE_SHOW_ACCEPTED"));
 
         OtherStep(3, 0, 1);
+        Until(() => !Table.IsSideShowDoneInCurrentHand, "a new turn");
         Frames(2.2f);
         Click("ForceShow");
         WaitSent("ON_FORCED_SIDE_SHOW");

@@ -44,17 +44,6 @@ namespace GameServer
             mListener.Close();
         }
 
-        public int ClientCount
-        {
-            get
-            {
-                lock (mClients)
-                {
-                    return mClients.Count;
-                }
-            }
-        }
-
         /// <summary>The events the clients have sent so far, oldest first.</summary>
         public List<(string name, string json)> Received()
         {

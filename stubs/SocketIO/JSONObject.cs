@@ -8,7 +8,7 @@ using System.Text.Json;
 
 public class JSONObject
 {
-    public enum Type
+    enum Type
     {
         NULL,
         STRING,
@@ -18,17 +18,17 @@ public class JSONObject
         BOOL
     }
 
-    public Type type = Type.NULL;
     public string str;
-    public float n;
     public bool b;
     public List<JSONObject> list = new List<JSONObject>();
-    public List<string> keys = new List<string>();
+    Type mType = Type.NULL;
+    float mfNumber;
+    List<string> mKeys = new List<string>();
     string mRawNumber;
 
     public float f
     {
-        get { return n; }
+        get { return mfNumber; }
     }
 
     public JSONObject(string json)
@@ -41,10 +41,10 @@ public class JSONObject
 
     public JSONObject(Dictionary<string, string> dic)
     {
-        type = Type.OBJECT;
+        mType = Type.OBJECT;
         foreach (KeyValuePair<string, string> pair in dic)
         {
-            keys.Add(pair.Key);
+            mKeys.Add(pair.Key);
             list.Add(new JSONObject(JsonElementOf(pair.Value)));
         }
     }
@@ -64,29 +64,29 @@ public class JSONObject
         switch (e.ValueKind)
         {
             case JsonValueKind.String:
-                type = Type.STRING;
+                mType = Type.STRING;
                 str = e.GetString();
                 break;
             case JsonValueKind.Number:
-                type = Type.NUMBER;
+                mType = Type.NUMBER;
                 mRawNumber = e.GetRawText();
-                n = (float)e.GetDouble();
+                mfNumber = (float)e.GetDouble();
                 break;
             case JsonValueKind.True:
             case JsonValueKind.False:
-                type = Type.BOOL;
+                mType = Type.BOOL;
                 b = e.GetBoolean();
                 break;
             case JsonValueKind.Object:
-                type = Type.OBJECT;
+                mType = Type.OBJECT;
                 foreach (JsonProperty p in e.EnumerateObject())
                 {
-                    keys.Add(p.Name);
+                    mKeys.Add(p.Name);
                     list.Add(new JSONObject(p.Value));
                 }
                 break;
             case JsonValueKind.Array:
-                type = Type.ARRAY;
+                mType = Type.ARRAY;
                 list.AddRange(e.EnumerateArray().Select(item => new JSONObject(item)));
                 break;
         }
@@ -94,27 +94,27 @@ public class JSONObject
 
     public bool HasField(string name)
     {
-        return keys.Contains(name);
+        return mKeys.Contains(name);
     }
 
     public JSONObject GetField(string name)
     {
-        int index = keys.IndexOf(name);
+        int index = mKeys.IndexOf(name);
         return index < 0 ? null : list[index];
     }
 
     public override string ToString()
     {
-        switch (type)
+        switch (mType)
         {
             case Type.STRING:
                 return JsonSerializer.Serialize(str);
             case Type.NUMBER:
-                return mRawNumber ?? n.ToString(CultureInfo.InvariantCulture);
+                return mRawNumber ?? mfNumber.ToString(CultureInfo.InvariantCulture);
             case Type.BOOL:
                 return b ? "true" : "false";
             case Type.OBJECT:
-                return "{" + string.Join(",", keys.Select((k, i) => JsonSerializer.Serialize(k) + ":" + list[i])) + "}";
+                return "{" + string.Join(",", mKeys.Select((k, i) => JsonSerializer.Serialize(k) + ":" + list[i])) + "}";
             case Type.ARRAY:
                 return "[" + string.Join(",", list) + "]";
             default:

@@ -31,8 +31,8 @@ namespace SocketIO
     public class SocketIOComponent : MonoBehaviour
     {
         public string url = "ws://localhost:4567/socket.io/?EIO=3&transport=websocket";
-        public float reconnectDelay = 5f;
-        public float pingInterval = 25f;
+        const float mfReconnectDelay = 5f;
+        const float mfPingInterval = 25f;
 
         readonly Dictionary<string, List<Action<SocketIOEvent>>> mHandlers = new Dictionary<string, List<Action<SocketIOEvent>>>();
         readonly ConcurrentQueue<SocketIOEvent> mReceived = new ConcurrentQueue<SocketIOEvent>();
@@ -43,11 +43,6 @@ namespace SocketIO
         Timer mPingTimer;
         volatile bool mbConnected;
         float mfLastConnectAttempt;
-
-        public bool IsConnected
-        {
-            get { return mbConnected; }
-        }
 
         void Start()
         {
@@ -99,7 +94,7 @@ namespace SocketIO
         {
             if (frame.StartsWith("0"))
             {
-                mPingTimer = new Timer(_ => SendFrame("2"), null, TimeSpan.FromSeconds(pingInterval), TimeSpan.FromSeconds(pingInterval));
+                mPingTimer = new Timer(_ => SendFrame("2"), null, TimeSpan.FromSeconds(mfPingInterval), TimeSpan.FromSeconds(mfPingInterval));
             }
             else if (frame.StartsWith("40"))
             {
@@ -203,7 +198,7 @@ namespace SocketIO
             {
                 Dispatch(ev);
             }
-            if (mbClosed && Time.time - mfLastConnectAttempt >= reconnectDelay)
+            if (mbClosed && Time.time - mfLastConnectAttempt >= mfReconnectDelay)
             {
                 Connect();
             }

@@ -57,13 +57,11 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture == null ? "" : texture.name };
+            return new Sprite { texture = texture, pixelsPerUnit = pixelsPerUnit, name = texture == null ? "" : texture.name };
         }
     }
 
@@ -72,29 +70,11 @@ namespace UnityEngine
         public Texture mainTexture;
         public Color color = Color.white;
 
-        public Material()
-        {
-        }
-
-        public Material(Material source)
-        {
-            mainTexture = source.mainTexture;
-            color = source.color;
-            name = source.name;
-        }
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
-        [SerializeField] Material m_SharedMaterial;
         [NonSerialized] Material mMaterial;
-
-        public Material sharedMaterial
-        {
-            get { return m_SharedMaterial; }
-            set { m_SharedMaterial = value; }
-        }
 
         /// <summary>This renderer's own instance, made on first use; materials[0] is the same one.</summary>
         public Material material
@@ -103,11 +83,10 @@ namespace UnityEngine
             {
                 if (mMaterial == null)
                 {
-                    mMaterial = m_SharedMaterial != null ? new Material(m_SharedMaterial) : new Material();
+                    mMaterial = new Material();
                 }
                 return mMaterial;
             }
-            set { mMaterial = value; }
         }
 
         public Material[] materials
@@ -135,11 +114,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
     }
 
@@ -172,9 +148,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public bool mute;
-
         /// <summary>The clip last played; nothing is heard.</summary>
         public AudioClip lastPlayed { get; private set; }
 

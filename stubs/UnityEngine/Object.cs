@@ -278,11 +278,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabled && gameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -313,11 +308,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             EngineLoop.Invoke(this, methodName, time);
-        }
-
-        public void CancelInvoke()
-        {
-            EngineLoop.CancelInvoke(this);
         }
     }
 
@@ -364,16 +354,6 @@ namespace UnityEngine
         {
             get { return mParent; }
             set { SetParent(value); }
-        }
-
-        public int childCount
-        {
-            get { return mChildren.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return mChildren[index];
         }
 
         public Transform Find(string childName)

@@ -76,7 +76,6 @@ namespace UnityEngine
         }
 
         public static Color white => new Color(1, 1, 1);
-        public static Color black => new Color(0, 0, 0);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
         public static Color yellow => new Color(1, 0.92f, 0.016f);
         public static Color red => new Color(1, 0, 0);
@@ -208,10 +207,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     public static class Input

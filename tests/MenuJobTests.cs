@@ -36,6 +36,8 @@ public class MenuJobTests : HostTest
         Assert.Null(Screen("LogIn"));
         Assert.Equal("1234567", SelfPlayerProfileDataHandler.Instance.getPlayerID());
         Assert.True(CFacebookHelper.Instance._LoggedIn);
+        Assert.True(MainMenu.Instance._FacebookLogOut.gameObject.activeSelf);
+        // The name comes from a Graph request the script sends itself, which fails offline.
         Assert.Equal(CFacebookHelper.Instance._PlayerName, MainMenu.Instance._Name.text);
     }
 

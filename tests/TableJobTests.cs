@@ -109,6 +109,7 @@ public class TableJobTests : HostTest
 
         OtherStep(2, 0, 1);
         Until(() => Self._bIsActiveHand, "self turn");
+        Assert.Same(Self._highlightedStateTexture, Self._meshRenderer.material.mainTexture);
         Assert.True(Self._timefillHandler.gameObject.activeSelf);
         Frames(1.5f);
         Assert.InRange(Self._timefillHandler.transform.localScale.y, 0.08f, 0.12f);

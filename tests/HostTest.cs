@@ -70,7 +70,10 @@ public abstract class HostTest : IDisposable
         }
     }
 
-    /// <summary>Runs frames, paced in real time, until the condition holds; fails after the bound.</summary>
+    /// <summary>
+    /// Runs frames at the real frame rate until the condition holds, so that game timers (such as
+    /// the 3 s connection check) do not outrun the network; fails after the bound.
+    /// </summary>
     protected static void Until(Func<bool> condition, string what, double seconds = 10)
     {
         Stopwatch clock = Stopwatch.StartNew();
@@ -78,7 +81,7 @@ public abstract class HostTest : IDisposable
         {
             Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out waiting for " + what);
             EngineLoop.RunFrame(1f / 60f);
-            Thread.Sleep(2);
+            Thread.Sleep(16);
         }
     }
 

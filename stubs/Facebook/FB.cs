@@ -68,6 +68,8 @@ namespace Facebook.Unity
         {
             if (sRunner == null)
             {
+                // Answers do not outlive the runner that was to deliver them.
+                sPending.Clear();
                 GameObject go = new GameObject("FacebookSDK");
                 Object.DontDestroyOnLoad(go);
                 sRunner = go.AddComponent<FacebookCallbacks>();

@@ -502,14 +502,7 @@ namespace UnityEngine
 
         internal static Object Clone(Object original)
         {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, new Dictionary<object, object>());
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             List<MonoBehaviour> toWake = new List<MonoBehaviour>();
             List<MonoBehaviour> saved = sLoadingQueue;

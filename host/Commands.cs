@@ -1,7 +1,9 @@
 // The host's part of Unity's input and display: the typed commands a person gives (click, key,
 // type, pause, resume, show) carried out on the scene the engine stand-in holds.
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -79,7 +81,11 @@ namespace TeenPattiHost
                     if (seat.gameObject.activeInHierarchy)
                     {
                         sb.AppendLine("seat " + seat._iSeatingPositionID + " (network " + seat._iNetworkSeatingPositionID + ") " + seat.name
-                            + (seat._bIsActiveHand ? " [turn]" : "") + " state " + seat.getPlayerState());
+                            + (seat._timefillHandler.gameObject.activeInHierarchy ? " [turn]" : "") + " state " + seat.getPlayerState());
+                        List<CardHandler> cards = (List<CardHandler>)typeof(PlayerHandlerBase).GetField("marrCards", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(seat);
+                        sb.AppendLine("  cards: " + (cards.Count == 0 ? "none" : string.Join(", ", cards
+                            .GroupBy(card => card.getCardState() == eCARD_STATE.Open ? "open" : "closed")
+                            .Select(group => group.Count() + " " + group.Key))));
                         Describe(seat.gameObject, sb);
                     }
                 }

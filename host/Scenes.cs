@@ -310,6 +310,8 @@ namespace TeenPattiHost
             {
                 bubble._EmojiArray[i] = BlankSprite(EmojiMessages[i]);
             }
+            // The emoji sits beside the bubble: ShowText shows an emoji without activating the bubble.
+            bubble._Emoji = Node(name + "Emoji", parent).AddComponent<SpriteRenderer>();
             Fill(bubble);
             return bubble;
         }

@@ -62,6 +62,15 @@ public class PauseMenu : GUIItemsManager
         StartCoroutine(IJoinBack());
     }
 
+    /// <summary>However the popup closes, Escape can pause the game again.</summary>
+    void OnDestroy()
+    {
+        if (GameAreaUI.Instance != null)
+        {
+            GameAreaUI.Instance.OnPausePopUpClosed();
+        }
+    }
+
     // Update is called once per frame
     void Update()
     {
@@ -81,8 +90,7 @@ public class PauseMenu : GUIItemsManager
         SoundsHandler.instance.PlaySound(eSoundEventType.ButtonClick);
 		switch (item.gameObject.name)
 		{
-			// "Menu" and "Settings" only close the popup. Unlike the default case, they do not
-			// call OnPausePopUpClosed.
+			// "Menu" and "Settings" only close the popup. OnDestroy clears the pause flag.
 			case "Menu":
                 UICanvasHandler.Instance.DestroyScreen(gameObject);
 				break;

@@ -37,8 +37,7 @@ public class MenuJobTests : HostTest
         Assert.Equal("1234567", SelfPlayerProfileDataHandler.Instance.getPlayerID());
         Assert.True(CFacebookHelper.Instance._LoggedIn);
         Assert.True(MainMenu.Instance._FacebookLogOut.gameObject.activeSelf);
-        // The name comes from a Graph request the script sends itself, which fails offline.
-        Assert.Equal(CFacebookHelper.Instance._PlayerName, MainMenu.Instance._Name.text);
+        Assert.Equal("Asha", MainMenu.Instance._Name.text);
     }
 
     [Fact]

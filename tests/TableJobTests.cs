@@ -286,6 +286,7 @@ public class TableJobTests : HostTest
             () => Self._SpeechBubble._Emoji.sprite == Self._SpeechBubble._EmojiArray[4], "emoji");
         Frames(0.6f);
         Assert.True(Self._SpeechBubble._Emoji.color.a > 0.9f);
+        Assert.True(Self._SpeechBubble._Emoji.gameObject.activeInHierarchy);
     }
 
     [Fact]
@@ -337,8 +338,8 @@ public class TableJobTests : HostTest
         Frames(0.1f);
         Assert.Null(Screen("PauseMenu"));
 
-        Click("Pause");
-        Frames(0.1f);
+        Escape();
+        Assert.NotNull(Screen("PauseMenu"));
         GUIItem gameAreaSettings = Screen("GameArea").GetComponentsInChildren<GUIItemButton>().First(item => item.name == "Settings");
         Area.OnButtonCallBack(gameAreaSettings);
         Frames(0.1f);

@@ -1,8 +1,9 @@
 // Plain stand-in for the Facebook SDK, a sign-in service that is not rebuilt here. It signs in the
 // user its settings name (environment variables TEENPATTI_FB_ID and TEENPATTI_FB_NAME), answers
 // "cancelled" when none is set, answers /me with that name and a picture request with a blank
-// placeholder texture. Nothing leaves this machine. As with the SDK, answers come back later, on
-// the main loop (the next frame), not inside the call.
+// placeholder texture. From FB.Init on it also answers, in-process, the Graph requests the scripts
+// send themselves through WWW (graph.facebook.com). Nothing leaves this machine. As with the SDK,
+// API answers come back later, on the main loop (the next frame), not inside the call.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -97,9 +98,15 @@ namespace Facebook.Unity
             get { return AccessToken.CurrentAccessToken != null; }
         }
 
+        const string GraphUrl = "https://graph.facebook.com/";
+
+        /// <summary>A blank 128 x 128 placeholder PNG, the size the scripts ask for.</summary>
+        static readonly byte[] sBlankPicture = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAIAAAACACAYAAADDPmHLAAAAVklEQVR42u3BMQEAAADCoPVPbQwfoAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAOBvAI8AAYr5gj4AAAAASUVORK5CYII=");
+
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity, string authResponse)
         {
             IsInitialized = true;
+            WWW.Answerers[GraphUrl] = AnswerGraph;
             FacebookCallbacks.Later(() => onInitComplete?.Invoke());
         }
 
@@ -140,6 +147,25 @@ namespace Facebook.Unity
             {
                 FacebookCallbacks.Later(() => callback?.Invoke(new Result { Error = "Unknown request " + query }));
             }
+        }
+
+        /// <summary>
+        /// Answers "<id>" of the signed-in user with its id and name and "<id>/picture" with the
+        /// blank picture. Anything else, or nobody signed in, is an error, as the Graph gives.
+        /// </summary>
+        static byte[] AnswerGraph(string url)
+        {
+            string path = url.Substring(GraphUrl.Length).Split('?')[0];
+            if (!IsLoggedIn)
+            {
+                return null;
+            }
+            if (path == AccessToken.CurrentAccessToken.UserId)
+            {
+                string name = Environment.GetEnvironmentVariable("TEENPATTI_FB_NAME") ?? "";
+                return JsonSerializer.SerializeToUtf8Bytes(new { id = path, name });
+            }
+            return path == AccessToken.CurrentAccessToken.UserId + "/picture" ? sBlankPicture : null;
         }
 
         public static void LogOut()

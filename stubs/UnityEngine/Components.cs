@@ -1,6 +1,9 @@
 // Plain stand-in for the Unity engine: components with plain state (nothing is drawn or played),
-// WWW as a real HTTP GET, and SceneManager.
+// WWW as a real HTTP GET (or an in-process answer for a service that is stood in for), and
+// SceneManager.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -167,9 +170,23 @@ namespace UnityEngine
         public string url { get; }
         public string error { get; private set; }
 
+        /// <summary>
+        /// In-process answerers of stood-in services, by URL prefix. An answerer gives the body for
+        /// a URL, or null for an error.
+        /// </summary>
+        public static Dictionary<string, Func<string, byte[]>> Answerers { get; } = new Dictionary<string, Func<string, byte[]>>();
+
         public WWW(string url)
         {
             this.url = url;
+            string prefix = Answerers.Keys.FirstOrDefault(url.StartsWith);
+            if (prefix != null)
+            {
+                mBytes = Answerers[prefix](url) ?? new byte[0];
+                error = mBytes.Length == 0 ? "400 Bad Request" : null;
+                mbDone = true;
+                return;
+            }
             Task.Run(async () =>
             {
                 try

@@ -82,7 +82,7 @@ namespace TeenPattiHost
                     {
                         sb.AppendLine("seat " + seat._iSeatingPositionID + " (network " + seat._iNetworkSeatingPositionID + ") " + seat.name
                             + (seat._timefillHandler.gameObject.activeInHierarchy ? " [turn]" : "") + " state " + seat.getPlayerState());
-                        List<CardHandler> cards = (List<CardHandler>)typeof(PlayerHandlerBase).GetField("marrCards", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(seat);
+                        List<CardHandler> cards = Cards(seat);
                         sb.AppendLine("  cards: " + (cards.Count == 0 ? "none" : string.Join(", ", cards
                             .GroupBy(card => card.getCardState() == eCARD_STATE.Open ? "open" : "closed")
                             .Select(group => group.Count() + " " + group.Key))));
@@ -91,6 +91,12 @@ namespace TeenPattiHost
                 }
             }
             return sb.ToString();
+        }
+
+        /// <summary>The cards a seat holds (its list is not public).</summary>
+        public static List<CardHandler> Cards(PlayerHandlerBase seat)
+        {
+            return (List<CardHandler>)typeof(PlayerHandlerBase).GetField("marrCards", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(seat);
         }
 
         static void Describe(GameObject root, StringBuilder sb)

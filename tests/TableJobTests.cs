@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TeenPattiHost;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,11 +7,6 @@ using Xunit;
 /// <summary>One test a job of the gameplay scene (JOBS.md 11 to 24), against the server stand-in.</summary>
 public class TableJobTests : HostTest
 {
-    static List<CardHandler> Cards(PlayerHandlerBase seat)
-    {
-        return (List<CardHandler>)typeof(PlayerHandlerBase).GetField("marrCards", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(seat);
-    }
-
     static Text PopupText => ConnectionFailureHandler.Instance._textConnectionResponseStatus;
 
     string Step(int count)
@@ -80,8 +73,8 @@ public class TableJobTests : HostTest
         StartGame(2);
         Assert.Equal("500", Area._textCoinsPerChaal.text);
         Assert.Equal(49500, Chips);
-        Assert.Equal(3, Cards(Self).Count);
-        Assert.Equal(3, Cards(SeatOf(2)).Count);
+        Assert.Equal(3, Commands.Cards(Self).Count);
+        Assert.Equal(3, Commands.Cards(SeatOf(2)).Count);
         Assert.True(StartHandPlayerDisplayHandler.Instance.gameObject.activeSelf);
         Assert.Equal("Ravi", StartHandPlayerDisplayHandler.Instance._textMeshPlayerName.text);
         Assert.True(Self._imgDindicator.activeSelf);
@@ -143,7 +136,7 @@ public class TableJobTests : HostTest
         Assert.False(Self.isInBlindState());
         Assert.Equal("1K", Area._textCoinsPerChaal.text);
         Frames(1f);
-        Assert.All(Cards(Self), card => Assert.Equal(eCARD_STATE.Open, card.getCardState()));
+        Assert.All(Commands.Cards(Self), card => Assert.Equal(eCARD_STATE.Open, card.getCardState()));
         Click("Chaal");
         Assert.Contains("\"step_type\":\"0\"", Step(2));
         Assert.Equal(48000, Chips);
@@ -189,7 +182,7 @@ public class TableJobTests : HostTest
         OtherStep(2, 3, 1, "2000", "6000");
         Until(() => Table._gameState == eTeenPattiGameState.Playing_ShowGiven, "show");
         Frames(2f);
-        Assert.All(Cards(Self), card => Assert.Equal(eCARD_STATE.Open, card.getCardState()));
+        Assert.All(Commands.Cards(Self), card => Assert.Equal(eCARD_STATE.Open, card.getCardState()));
 
         OtherStep(2, 3, 1, "2000", "8000", 1);
         Until(() => Table._showTimeIndicatorFor2020.activeSelf, "show time indicator");
@@ -384,7 +377,7 @@ public class TableJobTests : HostTest
         Event("CURRENT_TABLE_STATUS", "{\"TableID\":1,\"tableState\":5,\"ChipsPerHand\":\"2000\",\"ChipsOnTable\":\"3000\",\"ActiveHand\":1,\"players\":["
             + Client("Guest", 1, 1, true) + "]}", () => Self._bIsActiveHand, "self turn");
         Assert.Equal(3000, Table.ChipsOnTheTable);
-        Assert.Equal(3, Cards(Self).Count);
+        Assert.Equal(3, Commands.Cards(Self).Count);
 
         EngineLoop.RaiseApplicationQuit();
         WaitSent("ON_LEAVE_TABLE");

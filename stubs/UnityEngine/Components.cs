@@ -182,8 +182,9 @@ namespace UnityEngine
             string prefix = Answerers.Keys.FirstOrDefault(url.StartsWith);
             if (prefix != null)
             {
-                mBytes = Answerers[prefix](url) ?? new byte[0];
-                error = mBytes.Length == 0 ? "400 Bad Request" : null;
+                byte[] answer = Answerers[prefix](url);
+                mBytes = answer ?? new byte[0];
+                error = answer == null ? "400 Bad Request" : null;
                 mbDone = true;
                 return;
             }

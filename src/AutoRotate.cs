@@ -12,7 +12,7 @@ public class AutoRotate : MonoBehaviour
 
     void LateUpdate()
     {
-        // Turns 5*fixedDeltaTime degrees per frame, e.g. 0.1° at 0.02, whatever the frame rate.
-        transform.Rotate(mvecRotation * Time.fixedDeltaTime * 5);
+        // Turns 5 degrees a second, whatever the frame rate.
+        transform.Rotate(mvecRotation * Time.deltaTime * 5);
     }
 }

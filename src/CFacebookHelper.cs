@@ -62,7 +62,7 @@ public class CFacebookHelper
             string _FBuserData = prevLoginData;
             _UserData = new JSONObject(prevLoginData);
             // The callback receives the saved data only if the session is still valid after the
-            // refresh. If it is not, this path never calls the callback.
+            // refresh. If it is not, it receives an empty string, as every failure does.
             FB.Mobile.RefreshCurrentAccessToken(result =>
             {
 
@@ -72,6 +72,10 @@ public class CFacebookHelper
                     _DebugLogText = "Logging in with previous data";
                     _AccessToken = Facebook.Unity.AccessToken.CurrentAccessToken.TokenString;
                     callback(_FBuserData);
+                }
+                else
+                {
+                    callback(string.Empty);
                 }
             });
         }
@@ -142,8 +146,8 @@ public class CFacebookHelper
         // Does nothing when not logged in, and the callback is never called.
         if (!_LoggedIn)
             return;
-        // Only one Graph callback is held. A second request made before the first answers replaces
-        // it, and the first reply to succeed goes to the newer callback.
+        // Each reply goes to its own request's callback. CancelAllCallbacks clears
+        // _GraphAPICallback, which drops every reply still pending.
         _GraphAPICallback = callback;
         FB.API(
             graphApiRequest,
@@ -164,10 +168,7 @@ public class CFacebookHelper
                     {
                         if (_GraphAPICallback != null)
                         {
-                            _GraphAPICallback(result.RawResult);
-                            // Cleared after use so a later reply cannot call it again. Error,
-                            // cancelled and empty replies leave it set.
-                            _GraphAPICallback = null;
+                            callback(result.RawResult);
                         }
                     }
                     else

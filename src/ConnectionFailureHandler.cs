@@ -48,8 +48,8 @@ public class ConnectionFailureHandler : GUIItemsManager
         {
             case eConnectionStatus.Checking:
                 {
-                    StartCoroutine(ConnectionCheck());
                     gameObject.SetActive(true);
+                    StartCoroutine(ConnectionCheck());
                     _btnBack.gameObject.SetActive(false);
                     _btnRetry.gameObject.SetActive(false);
                     NetworkInterfaceHandler.Instance.SendEventCheckInternetConnection();

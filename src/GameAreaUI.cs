@@ -551,6 +551,7 @@ public class GameAreaUI : GUIItemsManager {
                 if (_ChatBox.activeSelf) { _ChatBox.SetActive(false); }
 
                 UICanvasHandler.Instance.LoadScreen("PauseMenu", null);
+                mbPauseScreenLoaded = true;
                 break;
         }
     }

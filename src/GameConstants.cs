@@ -10,6 +10,7 @@ public static class GameConstants
     public const string PrefNameIsCreatingPrivateOrJoining = "IsCreatingPrivateOrJoining";
     public const string PrefNamePrivateTableName = "PrivateTableName";
     public const string PrefNamePrivateTableBootValue = "PrivateTableBootValue";
+    public const string PrefNameGuestChipsCredited = "GuestChipsCredited";
 
     public const long _FreeChipsAtStartForGuest = 50000;
     public const string _strNotEnoughChips = "note : You don't have enough chips for this boot";

@@ -112,9 +112,8 @@ public class LogInScreen : GUIItemsManager
 	}
 
 	/// <summary>
-	/// An empty result is treated as a failure and shows the popup again. A result with a
-	/// "cancelled" field that is false leaves the loading text visible and starts no further
-	/// request.
+	/// An empty or cancelled result is treated as a failure and shows the popup again. Any other
+	/// result, also one with a "cancelled" field that is false, goes on to the name request.
 	/// </summary>
 	void HandleLoginResponse(string result)
 	{
@@ -129,7 +128,7 @@ public class LogInScreen : GUIItemsManager
 			JSONObject j = new JSONObject(result);
 
 			// Check if the login was cancelled else extract Facebook ID plus name (result contains all the data we wanted)
-			if (j.HasField("cancelled"))
+			if (j.HasField("cancelled") && j.GetField("cancelled").b)
 			{
 				if (j.GetField("cancelled").b)
 				{

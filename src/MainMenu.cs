@@ -52,8 +52,12 @@ public class MainMenu : GUIItemsManager
         else
         {
             _Name.text = "Guest";
-            // Runs on every Start and every UpdateFBData call while the guest flag is set.
-            SelfPlayerProfileDataHandler.Instance.AddChipsOnToTheServer(GameConstants._FreeChipsAtStartForGuest, true);
+            // The free chips are credited once, not on every Start or UpdateFBData call.
+            if (PlayerPrefs.GetInt(GameConstants.PrefNameGuestChipsCredited) == 0)
+            {
+                PlayerPrefs.SetInt(GameConstants.PrefNameGuestChipsCredited, 1);
+                SelfPlayerProfileDataHandler.Instance.AddChipsOnToTheServer(GameConstants._FreeChipsAtStartForGuest, true);
+            }
             _textPlayerChips.text = SelfPlayerProfileDataHandler.Instance.getChipsInDisplayFormat();
         }
     }
@@ -73,14 +77,17 @@ public class MainMenu : GUIItemsManager
         else
         {
             _Name.text = "Guest";
-            SelfPlayerProfileDataHandler.Instance.AddChipsOnToTheServer(GameConstants._FreeChipsAtStartForGuest, true);
+            if (PlayerPrefs.GetInt(GameConstants.PrefNameGuestChipsCredited) == 0)
+            {
+                PlayerPrefs.SetInt(GameConstants.PrefNameGuestChipsCredited, 1);
+                SelfPlayerProfileDataHandler.Instance.AddChipsOnToTheServer(GameConstants._FreeChipsAtStartForGuest, true);
+            }
             _textPlayerChips.text = SelfPlayerProfileDataHandler.Instance.getChipsInDisplayFormat();
         }
     }
 
     /// <summary>
-    /// Each SetNote starts its own reset without stopping earlier ones. An older timer can restore
-    /// the default note before a newer note has shown for 4 seconds.
+    /// Each SetNote restarts the reset, so every note shows for 4 seconds.
     /// </summary>
     private IEnumerator INoteReset()
     {
@@ -100,6 +107,7 @@ public class MainMenu : GUIItemsManager
             _textNote.color = Color.red;
         }
 
+        StopAllCoroutines();
         StartCoroutine(INoteReset());
     }
 

@@ -904,9 +904,8 @@ public class NetworkInterfaceHandler : MonoBehaviour
         
         TeenPattiGameplayHandler.Instance.ChipsPerHand = CPH;
 
-        // Unlike the join handlers, a decimal here is not cut off, so "1250.75" makes long.Parse
-        // throw.
-        long iChipsOnCurrentHand = long.Parse(socketEvent.data.GetField("ChipsOnTable").str);
+        // As in the join handlers, a decimal is cut off, so "1250.75" becomes 1250.
+        long iChipsOnCurrentHand = long.Parse(socketEvent.data.GetField("ChipsOnTable").str.Split('.')[0]);
         TeenPattiGameplayHandler.Instance.ChipsOnTheTable = iChipsOnCurrentHand;
         int iFirstPlayerSeatingID = (int)socketEvent.data.GetField("ActiveHand").f;
         List<JSONObject> arrPlayers = socketEvent.data.GetField("clients").list;
@@ -1078,7 +1077,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
             TeenPattiGameplayHandler.Instance.ChipsPerHand = CPH;
             Debug.Log(" In Current status update : " + CPH);
 
-            long iChipsOnCurrentHand = long.Parse(socketEvent.data.GetField("ChipsOnTable").str);
+            long iChipsOnCurrentHand = long.Parse(socketEvent.data.GetField("ChipsOnTable").str.Split('.')[0]);
             TeenPattiGameplayHandler.Instance.ChipsOnTheTable = iChipsOnCurrentHand;
 
 

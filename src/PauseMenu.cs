@@ -74,7 +74,8 @@ public class PauseMenu : GUIItemsManager
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // While a switch is pending, Escape is blocked like the buttons, so the rejoin is sent.
+        if (Input.GetKeyDown(KeyCode.Escape) && !mbDisabled)
 		{
             UICanvasHandler.Instance.DestroyScreen(gameObject);
 		}

@@ -146,8 +146,9 @@ public class PlayerHandlerBase : MonoBehaviour
     public void SetPlayerState(ePlayerState playerState)
     {
         mePlayerState = playerState;
-        // Resets mbInBlindState to true before the switch reads it, so Playing_Active always takes
-        // the blind branch.
+        // OnAllIndicatorsReset sets mbInBlindState back to true, so the switch reads the state
+        // from before the reset.
+        bool bInBlindState = mbInBlindState;
         OnAllIndicatorsReset();
 
         switch (playerState)
@@ -157,7 +158,7 @@ public class PlayerHandlerBase : MonoBehaviour
             case ePlayerState.Playing_Packed : OnPacked();
                     break;
             case ePlayerState.Playing_Active :
-                    if (mbInBlindState)
+                    if (bInBlindState)
                     {
                         OnBlindStepTaken(0, false);
                     }
@@ -324,7 +325,10 @@ public class PlayerHandlerBase : MonoBehaviour
         _textCoins.color = Color.white;
         mePlayerState = ePlayerState.Playing_Active;
         _WinnerStateTexture.SetActive(false);
-        _imgShowIndicatorHandler.gameObject.SetActive(false);
+        if (_imgShowIndicatorHandler != null)
+        {
+            _imgShowIndicatorHandler.gameObject.SetActive(false);
+        }
     }
 
     public void OnConnectionLostWithTheServer()

@@ -257,8 +257,8 @@ public class SelfPlayerHandler : PlayerHandlerBase
         if (!mbInsideGameAfterCardsAccepted)
         {
             // Check if we have received cards already if yes then starts normal functioning 
-            bool bCardsReceived = true;
-            // An empty card list counts as received, so the flag can turn true before any deal.
+            // An empty card list does not count as received.
+            bool bCardsReceived = marrCards.Count > 0;
             for (int i = 0; i < marrCards.Count; i++)
             {
                 if (marrCards[i].getCardState() != eCARD_STATE.With_Player &&

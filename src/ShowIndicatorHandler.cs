@@ -27,8 +27,8 @@ public class ShowIndicatorHandler : MonoBehaviour {
 		// Resets alpha to fully opaque before showing the indicator.
 		mSpriteRenderer.color = new Color(1f,1f,1f,1f);
 		gameObject.SetActive(true);
-		// Each call starts its own timer; an earlier timer can hide the indicator under a later
-		// call.
+		// Each call restarts the timer, so an earlier call cannot hide the indicator early.
+		StopAllCoroutines();
 		StartCoroutine(IdisableAfterFewSecs());
 	}
 		

@@ -86,8 +86,8 @@ public class SpeechBubble : MonoBehaviour
                 iStartIndex--;
             }
 
-            // The last character, a space or the final dot, is dropped before ".." is added.
-            text = text.Substring(0,  iStartIndex) + "\n" + text.Substring(iStartIndex, text.Length - 1 - iStartIndex) + "..";
+            // The trailing space is dropped; only text cut above ends with "..".
+            text = text.Substring(0,  iStartIndex) + "\n" + text.Substring(iStartIndex).TrimEnd();
         }
 
         gameObject.SetActive(true);
@@ -167,7 +167,10 @@ public class SpeechBubble : MonoBehaviour
         CChangeSpriteColorTo sec = CChangeSpriteColorTo.ChangeColor(_Emoji, new Color(1, 1, 1, 0), _speechBubbleVisibleTime);
 
         CSequence seq = CSequence.SequenceWithActions(first, sec);
+        // A fade still running from an earlier emoji is stopped first.
+        StopAllActions();
         CActionSet set = CActionSet.CreateWithMainAction(seq, null, eActionUpdateMode.Update, eActionTimeMode.FPSDependant);
+        mSet = set;
         CSharedActionsHandler.Instance.RunActionSet(set);
     }
 

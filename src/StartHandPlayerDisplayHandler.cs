@@ -70,7 +70,9 @@ public class StartHandPlayerDisplayHandler : MonoBehaviour
             _PlayerPicRenderer.gameObject.SetActive(false);
         }
 
-        // A delayed hide runs in a coroutine alongside any countdown from HideStartHandPlayer.
+        // A delayed hide runs in a coroutine alongside any countdown from HideStartHandPlayer. An
+        // earlier call's delayed hide is stopped first.
+        StopAllCoroutines();
         if (bHidePlayerDispAfterdelay)
         {
             StartCoroutine(IHideStartHandPlayerAfterDelay());

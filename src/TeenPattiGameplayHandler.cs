@@ -58,8 +58,8 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
 
         _showTimeIndicatorFor2020.gameObject.SetActive(false);
 
-        // Kept as a field so that OnStartNewGame and SetTimeCounterForGameStart have an instance
-        // to pass to StopCoroutine.
+        // The field holds the running link of the counter chain, so that OnStartNewGame and
+        // SetTimeCounterForGameStart can pass it to StopCoroutine.
         mIEnumTimeCounterUpdate = gameStartCounterUpdate();
     }
 
@@ -198,7 +198,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
         }
         else
         {
-            StartCoroutine(gameStartCounterUpdate());
+            StartCoroutine(mIEnumTimeCounterUpdate = gameStartCounterUpdate());
         }
 
 
@@ -251,10 +251,10 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
         else
         {
             miTimeCounterForGameStart = (int)fTime;
-            // Stopping every coroutine first makes sure only one counter chain runs. It also
-            // cancels any pending side-show or award steps.
-            StopAllCoroutines();
-            StartCoroutine(gameStartCounterUpdate());
+            // Stopping the running counter first makes sure only one counter chain runs. Pending
+            // side-show or award steps go on.
+            StopCoroutine(mIEnumTimeCounterUpdate);
+            StartCoroutine(mIEnumTimeCounterUpdate = gameStartCounterUpdate());
         }
     }
 
@@ -264,13 +264,13 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
         set
         {
             miCoinsPerChaal = value;
-            ChipsBeingModifiedBySelfPlayer = miCoinsPerChaal;
 
             // This may run before Start has looked up the canvas, so the lookup is repeated here.
             if (_gameAreaUiHandler == null)
             {
                 _gameAreaUiHandler = UICanvasHandler.Instance.GetActiveCanvasByName("GameArea").GetComponent<GameAreaUI>();
             }
+            ChipsBeingModifiedBySelfPlayer = miCoinsPerChaal;
             _gameAreaUiHandler.SetChipsPerChaal(miCoinsPerChaal);
         }
     }
@@ -386,7 +386,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                 if (_arrOtherPlayers[2].gameObject.activeSelf)
                     return 4;
 
-                return 0;
+                return 1;
             case 4:
                 return 1;
             default:
@@ -613,7 +613,10 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
             // When self is the requester and cannot cover a chaal, it stops before the coin
             // animation. Only the requester pays the chaal.
             if (SelfPlayerProfileDataHandler.Instance.TotalChipsWithThePlayer < miCoinsPerChaal)
+            {
+                Destroy(goTemp);
                 return;
+            }
             vtempPos = _selfPlayerHandler.getPosition();
             _selfPlayerHandler.UpdateChipsWithPlayerAction(miCoinsPerChaal, false);
         }
@@ -699,7 +702,10 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
         if (iPlayerSeatingID == _selfPlayerHandler._iNetworkSeatingPositionID)
         {
             if (SelfPlayerProfileDataHandler.Instance.TotalChipsWithThePlayer < miCoinsPerChaal)
+            {
+                Destroy(goTemp);
                 return;
+            }
             vtempPos = _selfPlayerHandler.getPosition();
             // A forced side show costs one chaal plus 1% of the pot, truncated toward zero. With a
             // chaal of 5000 and 40000 on the table, 5000 + 400 = 5400 is deducted.
@@ -768,7 +774,10 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
             if (iPlayerSeatingID == _selfPlayerHandler._iNetworkSeatingPositionID)
             {
                 if (SelfPlayerProfileDataHandler.Instance.TotalChipsWithThePlayer < miCoinsPerChaal)
+                {
+                    Destroy(goTemp);
                     return;
+                }
                 vtempPos = _selfPlayerHandler.getPosition();
             }
             else

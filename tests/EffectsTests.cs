@@ -55,7 +55,7 @@ public class EffectsTests : HostTest
     {
         AutoRotate rotate = Build.Add<AutoRotate>("Rotate", null);
         Frames(10 / 60f);
-        Assert.Equal(1f, rotate.transform.localEulerAngles.z, 2);
+        Assert.Equal(5f * 10 / 60, rotate.transform.localEulerAngles.z, 2);
 
         GlossyEffect glossy = Build.Add<GlossyEffect>("Glossy", null);
         glossy._GlossyEffect = Build.Node("Shine", glossy.transform);

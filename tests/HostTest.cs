@@ -187,10 +187,10 @@ public abstract class HostTest : IDisposable
     }
 
     /// <summary>Countdown with a chaal of 1000, then the game starts with the turn for activeHand.</summary>
-    protected void StartGame(int activeHand, int selfSeat = 1, int otherSeat = 2)
+    protected void StartGame(int activeHand, int selfSeat = 1, int otherSeat = 2, string chipsOnTable = "1000")
     {
         Event("ON_COUNTDOWN_TO_GAME_STARTED", "{\"TableID\":1,\"timeSinceCountDown\":1,\"CoinsPerChaal\":1000}", () => Table.CoinsPerChaal == 1000, "countdown");
-        Event("ON_GAME_STARTED", "{\"TableID\":1,\"ChipsPerHand\":\"1000\",\"ChipsOnTable\":\"1000\",\"ActiveHand\":" + activeHand + ",\"clients\":["
+        Event("ON_GAME_STARTED", "{\"TableID\":1,\"ChipsPerHand\":\"1000\",\"ChipsOnTable\":\"" + chipsOnTable + "\",\"ActiveHand\":" + activeHand + ",\"clients\":["
             + Client("Guest", selfSeat, 1, true) + "," + Client("Ravi", otherSeat, 1, true) + "]}",
             () => Table._gameState == eTeenPattiGameState.Playing_InsideGame, "game start");
     }

@@ -16,6 +16,9 @@ public class MenuJobTests : HostTest
         Assert.Equal("Guest", MainMenu.Instance._Name.text);
         Assert.Equal("50K", MainMenu.Instance._textPlayerChips.text);
         Assert.StartsWith("Guest", SelfPlayerProfileDataHandler.Instance.getPlayerID());
+
+        GuestToMenu();
+        Assert.Equal("50K", MainMenu.Instance._textPlayerChips.text);
     }
 
     [Fact]

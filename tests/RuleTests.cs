@@ -182,7 +182,7 @@ public class RuleTests : HostTest
         Assert.Equal("hi ", bubble._Text.text);
         Assert.True(bubble.gameObject.activeSelf);
         bubble.ShowText("The quick brown fox jumps over the lazy dog again and again");
-        Assert.Equal("The quick brown fox\n jumps over the lazy...", bubble._Text.text);
+        Assert.Equal("The quick brown fox\n jumps over the lazy..", bubble._Text.text);
         Frames(5.1f);
         Assert.False(bubble.gameObject.activeSelf);
 

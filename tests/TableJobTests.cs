@@ -70,7 +70,7 @@ public class TableJobTests : HostTest
             + Client("Guest", 1, 0) + "," + Client("Ravi", 2, 0) + "]}", () => SeatOf(2) != null, "seating");
         Assert.Equal(2000, Table.CoinsPerChaal);
         Assert.Equal("1K", Area._textCoinsPerChaal.text);
-        StartGame(2);
+        StartGame(2, chipsOnTable: "1000.5");
         Assert.Equal("500", Area._textCoinsPerChaal.text);
         Assert.Equal(49500, Chips);
         Assert.Equal(3, Commands.Cards(Self).Count);
@@ -253,6 +253,8 @@ public class TableJobTests : HostTest
         Assert.Equal(eTeenPattiGameState.Playing_AwardingWinner, Table._gameState);
         Frames(2.2f);
         Assert.True(Self._WinnerStateTexture.activeSelf);
+        Event("ON_COUNTDOWN_TO_GAME_STARTED", "{\"TableID\":1,\"timeSinceCountDown\":5,\"CoinsPerChaal\":1000}",
+            () => Table._gameState == eTeenPattiGameState.Playing_In_TimeCounter, "countdown");
         Frames(2.5f);
         Assert.Equal(chips, Chips);
         Frames(0.5f);
@@ -273,7 +275,7 @@ public class TableJobTests : HostTest
         SpeechBubble bubble = SeatOf(2)._SpeechBubble;
         Event("ON_USER_CHAT_MESSAGE", "{\"TableID\":1,\"seatingIndex\":\"2\",\"message\":\"hello there my friend how are you\"}",
             () => bubble.gameObject.activeSelf, "bubble");
-        Assert.Equal("hello there my friend\n how are you..", bubble._Text.text);
+        Assert.Equal("hello there my friend\n how are you", bubble._Text.text);
 
         Event("ON_USER_CHAT_MESSAGE", "{\"TableID\":1,\"seatingIndex\":\"1\",\"message\":\"love\"}",
             () => Self._SpeechBubble._Emoji.sprite == Self._SpeechBubble._EmojiArray[4], "emoji");
@@ -343,6 +345,7 @@ public class TableJobTests : HostTest
         Click("Pause");
         Frames(0.1f);
         Click("Switch");
+        Escape();
         WaitSent("ON_LEAVE_TABLE");
         Frames(0.6f);
         WaitSent("ON_TABLE_JOIN", 2);
@@ -378,6 +381,12 @@ public class TableJobTests : HostTest
             + Client("Guest", 1, 1, true) + "]}", () => Self._bIsActiveHand, "self turn");
         Assert.Equal(3000, Table.ChipsOnTheTable);
         Assert.Equal(3, Commands.Cards(Self).Count);
+
+        Server.Send("ON_COUNTDOWN_TO_GAME_STARTED", "{\"TableID\":1,\"timeSinceCountDown\":5,\"CoinsPerChaal\":1000}");
+        Event("CURRENT_TABLE_STATUS", "{\"TableID\":1,\"tableState\":5,\"ChipsPerHand\":\"2000\",\"ChipsOnTable\":\"4000.5\",\"ActiveHand\":1,\"players\":["
+            + Client("Guest", 1, 1, true) + "]}", () => Table.ChipsOnTheTable == 4000 && Self._bIsActiveHand, "resumed turn");
+        Frames(1.5f);
+        Assert.Equal(string.Empty, Area._textGameStartCounter.text);
 
         EngineLoop.RaiseApplicationQuit();
         WaitSent("ON_LEAVE_TABLE");

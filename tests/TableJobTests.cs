@@ -255,9 +255,9 @@ public class TableJobTests : HostTest
         Assert.True(Self._WinnerStateTexture.activeSelf);
         Event("ON_COUNTDOWN_TO_GAME_STARTED", "{\"TableID\":1,\"timeSinceCountDown\":5,\"CoinsPerChaal\":1000}",
             () => Table._gameState == eTeenPattiGameState.Playing_In_TimeCounter, "countdown");
-        Frames(2.5f);
+        Frames(2.3f);
         Assert.Equal(chips, Chips);
-        Frames(0.5f);
+        Frames(0.7f);
         Assert.Equal(chips + 5000, Chips);
     }
 

@@ -130,12 +130,9 @@ public class LogInScreen : GUIItemsManager
 			// Check if the login was cancelled else extract Facebook ID plus name (result contains all the data we wanted)
 			if (j.HasField("cancelled") && j.GetField("cancelled").b)
 			{
-				if (j.GetField("cancelled").b)
-				{
-					// If the login was cancelled or failed we show the login popup again
-					_PopUp.BeginEntryAnimation();
-					_loadingText.gameObject.SetActive(false);
-				}
+				// If the login was cancelled or failed we show the login popup again
+				_PopUp.BeginEntryAnimation();
+				_loadingText.gameObject.SetActive(false);
 			}
 			else
 			{

@@ -52,13 +52,20 @@ public class MainMenu : GUIItemsManager
         else
         {
             _Name.text = "Guest";
-            // The free chips are credited once, not on every Start or UpdateFBData call.
-            if (PlayerPrefs.GetInt(GameConstants.PrefNameGuestChipsCredited) == 0)
-            {
-                PlayerPrefs.SetInt(GameConstants.PrefNameGuestChipsCredited, 1);
-                SelfPlayerProfileDataHandler.Instance.AddChipsOnToTheServer(GameConstants._FreeChipsAtStartForGuest, true);
-            }
+            CreditGuestFreeChipsOnce();
             _textPlayerChips.text = SelfPlayerProfileDataHandler.Instance.getChipsInDisplayFormat();
+        }
+    }
+
+    /// <summary>
+    /// The guest's free chips are credited once, not on every Start or UpdateFBData call.
+    /// </summary>
+    void CreditGuestFreeChipsOnce()
+    {
+        if (PlayerPrefs.GetInt(GameConstants.PrefNameGuestChipsCredited) == 0)
+        {
+            PlayerPrefs.SetInt(GameConstants.PrefNameGuestChipsCredited, 1);
+            SelfPlayerProfileDataHandler.Instance.AddChipsOnToTheServer(GameConstants._FreeChipsAtStartForGuest, true);
         }
     }
 
@@ -77,11 +84,7 @@ public class MainMenu : GUIItemsManager
         else
         {
             _Name.text = "Guest";
-            if (PlayerPrefs.GetInt(GameConstants.PrefNameGuestChipsCredited) == 0)
-            {
-                PlayerPrefs.SetInt(GameConstants.PrefNameGuestChipsCredited, 1);
-                SelfPlayerProfileDataHandler.Instance.AddChipsOnToTheServer(GameConstants._FreeChipsAtStartForGuest, true);
-            }
+            CreditGuestFreeChipsOnce();
             _textPlayerChips.text = SelfPlayerProfileDataHandler.Instance.getChipsInDisplayFormat();
         }
     }

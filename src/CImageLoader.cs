@@ -18,8 +18,9 @@ public class CImageLoader : MonoBehaviour {
         yield return www;
 
         // On error or with no texture, the current picture is left unchanged.
-        if (www.error == null && www.texture!=null){
-            Texture2D texture = www.texture;
+        // Each read of www.texture builds a new texture, so it is read once.
+        Texture2D texture = www.error == null ? www.texture : null;
+        if (texture != null){
             if (_SpriteRenderer != null){
                 ReLoadSpriteWithTexture(texture);
             }

@@ -388,10 +388,10 @@ public class GameAreaUI : GUIItemsManager {
                     iChipsBeingModified /= 2;
                 }
 
-                // Refuses to double when the stake is already more than the chips left after
-                // paying it. For example, with 1000 chips a stake of 600 cannot be doubled,
-                // because 600 is more than 400.
-                if (mbPlayerStepsButtonsEnabled && iChipsBeingModified > (SelfPlayerProfileDataHandler.Instance.TotalChipsWithThePlayer - iChipsBeingModified)) {
+                // Refuses to double while the step buttons are locked, or when the stake is
+                // already more than the chips left after paying it. For example, with 1000 chips
+                // a stake of 600 cannot be doubled, because 600 is more than 400.
+                if (!mbPlayerStepsButtonsEnabled || iChipsBeingModified > (SelfPlayerProfileDataHandler.Instance.TotalChipsWithThePlayer - iChipsBeingModified)) {
                     Debug.Log(" modified : " + TeenPattiGameplayHandler.Instance.ChipsBeingModifiedBySelfPlayer + " total : " + SelfPlayerProfileDataHandler.Instance.TotalChipsWithThePlayer);
                     break;
                 }

@@ -444,10 +444,9 @@ public class PlayerHandlerBase : MonoBehaviour
             case 5:
                 switch (_iSeatingPositionID)
                 {
-                    case 1: return (fbaseDelay * 3);
-                    case 2: return (fbaseDelay * 4);
+                    case 1: return (fbaseDelay * 4);
+                    case 2: return (fbaseDelay * 1);
                     case 3: return (fbaseDelay * 2);
-                    // For hand player 5, seats 1 and 4 both get 0.45 s.
                     case 4: return (fbaseDelay * 3);
                     case 5: return (fbaseDelay * 5);
                     default: return fbaseDelay;

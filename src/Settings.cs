@@ -228,10 +228,10 @@ private string mFacebookUserId = string.Empty;
 		WWW www = new WWW(url);
 		yield return www;
 
-		if (www.error == null && www.texture != null)
+		Texture2D profilePic = www.error == null ? www.texture : null;
+		if (profilePic != null)
 		{
             Debug.Log("My FB Pic received : " + mFacebookUserId);
-            Texture2D profilePic = www.texture;
             CFacebookHelper.Instance._PlayerPic = profilePic;
             UpdatePic();
 

@@ -41,7 +41,15 @@ namespace GameServer
 
         public void Stop()
         {
-            mListener.Close();
+            try
+            {
+                mListener.Close();
+            }
+            catch (ObjectDisposedException)
+            {
+                // A client closed its socket while the listener was closing its connections; the
+                // port is already released by then.
+            }
         }
 
         /// <summary>The events the clients have sent so far, oldest first.</summary>

@@ -602,14 +602,12 @@ public class NetworkInterfaceHandler : MonoBehaviour
 
         if (iPlayerTableId != miTableID)
             return;
-        // The seat index is read here both as a number and, a few lines below, as a string; only
-        // the parsed string is kept. int.Parse throws if the server sends the seat as a number,
-        // because .str would not hold it.
-        int iIndex = ((int)socketEvent.data.GetField("seatingIndex").f);
-        string msg = ((string)socketEvent.data.GetField("message").str);
+        // The seat index is parsed from its string form. int.Parse throws if the server sends the
+        // seat as a number, because .str would not hold it.
+        string msg = socketEvent.data.GetField("message").str;
 
-        string seats = ((string)socketEvent.data.GetField("seatingIndex").str);
-        iIndex = int.Parse(seats);
+        string seats = socketEvent.data.GetField("seatingIndex").str;
+        int iIndex = int.Parse(seats);
         TeenPattiGameplayHandler.Instance.OnReceiveChatMessage(iIndex, msg);
     }
 
@@ -756,7 +754,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
         {
             if ((int)arrPlayerInfos[iIndex].GetField("seatingIndex").f == iSeatingId)
             {
-                iMyIndex = (int)iIndex;
+                iMyIndex = iIndex;
                 break;
             }
         }
@@ -917,7 +915,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
         {
             if ((int)arrPlayers[iIndex].GetField("seatingIndex").f == TeenPattiGameplayHandler.Instance._selfPlayerHandler._iNetworkSeatingPositionID)
             {
-                iMyIndex = (int)iIndex;
+                iMyIndex = iIndex;
                 break;
             }
         }
@@ -1237,7 +1235,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
         {
             if ((int)arrPlayerInfos[iIndex].GetField("seatingIndex").f == iSelfPlayerSeatingId)
             {
-                iMyIndex = (int)iIndex;
+                iMyIndex = iIndex;
                 strPlayerFacebookID = string.Empty;
                 if (arrPlayerInfos[iIndex].HasField("playerFacebookID"))
                 {

@@ -602,7 +602,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
 
             return;
         }
-        GameObject goTemp = (GameObject)Instantiate(_goMoneyWithCoin);
+        GameObject goTemp = Instantiate(_goMoneyWithCoin);
         MoneyWithCoinHandler moneyWithCoinHandler = goTemp.GetComponent<MoneyWithCoinHandler>();
 
         Debug.Log(" $$$$$$$$$$$$$$$$$ In OnSomePlayerNormalSideShow");
@@ -649,7 +649,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                 }
             }
         }
-        GameObject goTemp1 = (GameObject)Instantiate(_goNormalShowBomb);
+        GameObject goTemp1 = Instantiate(_goNormalShowBomb);
         ForcedShowIndicatorHandler forcedShowHandler = goTemp1.GetComponent<ForcedShowIndicatorHandler>();
         forcedShowHandler.SetParams(vtempPos, vTarget);
 
@@ -694,7 +694,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
             return;
         }
 
-        GameObject goTemp = (GameObject)Instantiate(_goMoneyWithCoin);
+        GameObject goTemp = Instantiate(_goMoneyWithCoin);
         MoneyWithCoinHandler moneyWithCoinHandler = goTemp.GetComponent<MoneyWithCoinHandler>();
 
         Vector3 vtempPos = Vector3.zero;
@@ -745,7 +745,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
             }
 
         }
-        GameObject goTemp1 = (GameObject)Instantiate(_goForcedShowBomb);
+        GameObject goTemp1 = Instantiate(_goForcedShowBomb);
         ForcedShowIndicatorHandler forcedShowHandler = goTemp1.GetComponent<ForcedShowIndicatorHandler>();
         forcedShowHandler.SetParams(vtempPos, vTarget);
     }
@@ -767,7 +767,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
             return;
         }
 
-        GameObject goTemp = (GameObject)Instantiate(_goMoneyWithCoin);
+        GameObject goTemp = Instantiate(_goMoneyWithCoin);
         MoneyWithCoinHandler moneyWithCoinHandler = goTemp.GetComponent<MoneyWithCoinHandler>();   
         
             Vector3 vtempPos = Vector3.zero;
@@ -788,7 +788,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
             if (_selfPlayerHandler.getPlayerState() == ePlayerState.Playing_Active)
             {
                 Vector3 vSelfPos = _selfPlayerHandler.getPosition();
-                GameObject goTemp1 = (GameObject)Instantiate(_goShowIndicator);
+                GameObject goTemp1 = Instantiate(_goShowIndicator);
                 ForcedShowIndicatorHandler forcedShowHandler = goTemp1.GetComponent<ForcedShowIndicatorHandler>();
                 forcedShowHandler.SetParams(vtempPos, vSelfPos);
             }
@@ -812,7 +812,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                         vTarget = Vector3.zero;
                         vTarget = _arrOtherPlayers[iotherPlayerArrayIndex].getPosition();
 
-                        GameObject goTemp1 = (GameObject)Instantiate(_goShowIndicator);
+                        GameObject goTemp1 = Instantiate(_goShowIndicator);
                         ForcedShowIndicatorHandler forcedShowHandler = goTemp1.GetComponent<ForcedShowIndicatorHandler>();
                         forcedShowHandler.SetParams(vtempPos, vTarget);
                     }
@@ -843,7 +843,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                 }
                                
                 miPrevChipsAddedPlayerSeatingId = _selfPlayerHandler._iNetworkSeatingPositionID;
-                GameObject goTemp = (GameObject)Instantiate(_goMoneyWithCoin);
+                GameObject goTemp = Instantiate(_goMoneyWithCoin);
                 MoneyWithCoinHandler moneyWithCoinHandler = goTemp.GetComponent<MoneyWithCoinHandler>();
                 Vector3 vtempPos = Vector3.zero;
                 vtempPos = _selfPlayerHandler.getPosition();
@@ -869,7 +869,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                 if(miPrevChipsAddedPlayerSeatingId != _selfPlayerHandler._iNetworkSeatingPositionID)
                 {
                     miPrevChipsAddedPlayerSeatingId = _selfPlayerHandler._iNetworkSeatingPositionID;
-                    GameObject goTemp1 = (GameObject)Instantiate(_goMoneyWithCoin);
+                    GameObject goTemp1 = Instantiate(_goMoneyWithCoin);
                     MoneyWithCoinHandler moneyWithCoinHandler1 = goTemp1.GetComponent<MoneyWithCoinHandler>();
                     Vector3 vtempPos1 = Vector3.zero;
                     vtempPos1 = _selfPlayerHandler.getPosition();
@@ -901,7 +901,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                     }
 
                     miPrevChipsAddedPlayerSeatingId = _selfPlayerHandler._iNetworkSeatingPositionID;
-                    GameObject goTemp1 = (GameObject)Instantiate(_goMoneyWithCoin);
+                    GameObject goTemp1 = Instantiate(_goMoneyWithCoin);
                     MoneyWithCoinHandler moneyWithCoinHandler1 = goTemp1.GetComponent<MoneyWithCoinHandler>();
                     Vector3 vtempPos1 = Vector3.zero;
                     vtempPos1 = _selfPlayerHandler.getPosition();           
@@ -942,7 +942,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                 {
                     _gameState = eTeenPattiGameState.Playing_ShowGiven;
 
-                    GameObject goTemp2 = (GameObject)Instantiate(_goMoneyWithCoin);
+                    GameObject goTemp2 = Instantiate(_goMoneyWithCoin);
                     MoneyWithCoinHandler moneyWithCoinHandler2 = goTemp2.GetComponent<MoneyWithCoinHandler>();
                     Vector3 vtempPos2 = Vector3.zero;
                     vtempPos2 = _selfPlayerHandler.getPosition();
@@ -1016,7 +1016,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
 
             case ePlayerStepType.Double:
                 Vector3 vtempPos = Vector3.zero;
-                GameObject goTemp = (GameObject)Instantiate(_goMoneyWithCoin);
+                GameObject goTemp = Instantiate(_goMoneyWithCoin);
                 MoneyWithCoinHandler moneyWithCoinHandler = goTemp.GetComponent<MoneyWithCoinHandler>();
                 vtempPos = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
                 moneyWithCoinHandler.AddMoneyToTable(vtempPos, new Vector3(0, 0, 0), miCoinsPerChaal, false);
@@ -1028,7 +1028,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
             case ePlayerStepType.Chaal:
 
                 Vector3 vtempPos1 = Vector3.zero;
-                GameObject goTemp1 = (GameObject)Instantiate(_goMoneyWithCoin);
+                GameObject goTemp1 = Instantiate(_goMoneyWithCoin);
                 MoneyWithCoinHandler moneyWithCoinHandler1 = goTemp1.GetComponent<MoneyWithCoinHandler>();
                 vtempPos1 = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
                 moneyWithCoinHandler1.AddMoneyToTable(vtempPos1, new Vector3(0, 0, 0), miCoinsPerChaal, false);
@@ -1038,7 +1038,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                 SoundsHandler.instance.PlaySound(eSoundEventType.OtherPlayerChaal);
                 break;
             case ePlayerStepType.Blind:
-                GameObject goTemp2 = (GameObject)Instantiate(_goMoneyWithCoin);
+                GameObject goTemp2 = Instantiate(_goMoneyWithCoin);
                 MoneyWithCoinHandler moneyWithCoinHandler2 = goTemp2.GetComponent<MoneyWithCoinHandler>();
                 Vector3 vtempPos2 = Vector3.zero;
                 vtempPos2 = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
@@ -1056,7 +1056,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
             case ePlayerStepType.Show:
                 _gameState = eTeenPattiGameState.Playing_ShowGiven;
                 Vector3 vtempPos4 = Vector3.zero;
-                GameObject goTemp4 = (GameObject)Instantiate(_goMoneyWithCoin);
+                GameObject goTemp4 = Instantiate(_goMoneyWithCoin);
                 MoneyWithCoinHandler moneyWithCoinHandler4 = goTemp4.GetComponent<MoneyWithCoinHandler>();
                 vtempPos4 = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
                 moneyWithCoinHandler4.AddMoneyToTable(vtempPos4, new Vector3(0, 0, 0), miCoinsPerChaal, false);

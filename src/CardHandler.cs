@@ -205,7 +205,7 @@ public class CardHandler
             case eCARD_STATE.Being_Distributed:
                 // Each frame covers 12.5% of the remaining distance; the state ends only on
                 // distance, so rotation and scale may still be short of their targets.
-                mvPosition = Vector3.Lerp(mvPosition, mvDestPosition, 0.125f*1.0f);
+                mvPosition = Vector3.Lerp(mvPosition, mvDestPosition, 0.125f);
                 mvRotation = Vector3.Lerp(mvRotation, mvDestRotation, 0.15f);
                 mvCurrentScale = Vector3.Lerp(mvCurrentScale, mvTargetScale, 0.05f);
                 mgoCard.transform.position = mvPosition;

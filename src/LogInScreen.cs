@@ -95,8 +95,6 @@ public class LogInScreen : GUIItemsManager
 	void DoFacebookLogin()
 	{
 		// We start the login process now
-		CFacebookHelper Helper = CFacebookHelper.Instance;
-
 		// Here we request the permission we might need for our game.
 		// IMPORTANT : Some permissions require for your facebook app to pass a Review to get those extended permission
 		List<string> permissions = new List<string>();
@@ -106,7 +104,7 @@ public class LogInScreen : GUIItemsManager
         permissions.Add("user_friends");
         permissions.Add("user_photos");
 
-        Helper.DoLogin(permissions, HandleLoginResponse);
+        CFacebookHelper.Instance.DoLogin(permissions, HandleLoginResponse);
 
 		// This is the callback function that will called after the login process is done
 	}

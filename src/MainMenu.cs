@@ -118,13 +118,12 @@ public class MainMenu : GUIItemsManager
     // Handeling Login Request
     void DoFacebookLogin()
     {
-        CFacebookHelper CFBH = CFacebookHelper.Instance;
         List<string> perms = new List<string>();
         perms.Add("public_profile");
         perms.Add("email");
         perms.Add("user_friends");
         perms.Add("user_photos");
-        CFBH.DoLogin(perms, HandleLoginResponse);
+        CFacebookHelper.Instance.DoLogin(perms, HandleLoginResponse);
     }
     void HandleLoginResponse(string result)
     {

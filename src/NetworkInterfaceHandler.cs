@@ -779,8 +779,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
             if (iSeatingId == iTempSeatingId || (int)arrPlayerInfos[iMyIndex].GetField("playerState").f == (int)ePlayerState.LeftTable)   //just to indicate that lobby is not considered a player
                 continue;
 
-            TeenPattiGameplayHandler.Instance.AddPlayerToTheTable(false, iTempSeatingId,
-                arrPlayerInfos[iMyIndex].GetField("name").str, 100000, strPlayerFacebookID);
+            TeenPattiGameplayHandler.Instance.AddPlayerToTheTable(false, iTempSeatingId, strPlayerName, 100000, strPlayerFacebookID);
          }
 
         
@@ -937,8 +936,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
             if (TeenPattiGameplayHandler.Instance._selfPlayerHandler._iNetworkSeatingPositionID == iTempSeatingId || (int)arrPlayers[iMyIndex].GetField("playerState").f == (int)ePlayerState.LeftTable)   //just to indicate that lobby is not considered a player
                 continue;
 
-            TeenPattiGameplayHandler.Instance.AddPlayerToTheTable(false, iTempSeatingId, 
-                arrPlayers[iMyIndex].GetField("name").str, 100000, strPlayerFacebookID);
+            TeenPattiGameplayHandler.Instance.AddPlayerToTheTable(false, iTempSeatingId, strPlayerName, 100000, strPlayerFacebookID);
         }
 
         // ChipsOnTheTable is set again after OnStartNewGame, so the server's pot value wins over
@@ -1201,9 +1199,8 @@ public class NetworkInterfaceHandler : MonoBehaviour
             float fTimeCounterValue = socketEvent.data.GetField("countdownToStart").f;
             TeenPattiGameplayHandler.Instance.SetTimeCounterForGameStart(fTimeCounterValue);
 
-            long coins = (long)socketEvent.data.GetField("ChipsPerHand").f;
-            // The reverse of the self-join handler. Here the string is parsed and the number is
-            // discarded, so a numeric field makes long.Parse throw.
+            // ChipsPerHand is parsed from its string form, so a numeric field makes long.Parse
+            // throw.
             TeenPattiGameplayHandler.Instance.CoinsPerChaal = long.Parse(socketEvent.data.GetField("ChipsPerHand").str);
             
         }
@@ -1218,7 +1215,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
             strChipsOnCurrentHand = strChipsOnCurrentHand.Substring(0, iIndexOfDot);
         }
 
-        long iChipsOnCurrentHand = long.Parse(strChipsOnCurrentHand); ;
+        long iChipsOnCurrentHand = long.Parse(strChipsOnCurrentHand);
 
         TeenPattiGameplayHandler.Instance.ChipsOnTheTable = iChipsOnCurrentHand;
 
@@ -1263,10 +1260,9 @@ public class NetworkInterfaceHandler : MonoBehaviour
             if (iSelfPlayerSeatingId == iTempSeatingId || (int)arrPlayerInfos[iMyIndex].GetField("playerState").f == (int)ePlayerState.LeftTable)   //just to indicate that lobby is not considered a player
                 continue;
             Debug.Log("check inside");
-            Debug.Log(arrPlayerInfos[iMyIndex].GetField("name").str + " Self : " + strPlayerName + " state : " + (int)arrPlayerInfos[iMyIndex].GetField("playerState").f);
+            Debug.Log(strOtherPlayerName + " Self : " + strPlayerName + " state : " + (int)arrPlayerInfos[iMyIndex].GetField("playerState").f);
 
-            TeenPattiGameplayHandler.Instance.AddPlayerToTheTable(false, iTempSeatingId,
-                arrPlayerInfos[iMyIndex].GetField("name").str, 100000, strPlayerFacebookID);
+            TeenPattiGameplayHandler.Instance.AddPlayerToTheTable(false, iTempSeatingId, strOtherPlayerName, 100000, strPlayerFacebookID);
         }
     }
 
@@ -1305,16 +1301,16 @@ public class NetworkInterfaceHandler : MonoBehaviour
         float fTimeCounterValue = socketEvent.data.GetField("timeSinceCountDown").f;
         TeenPattiGameplayHandler.Instance.SetTimeCounterForGameStart(fTimeCounterValue);
 
-        long CoinsPerChaal = (long)socketEvent.data.GetField("CoinsPerChaal").f;
+        long iCoinsPerChaal = (long)socketEvent.data.GetField("CoinsPerChaal").f;
         // A player who cannot cover the per-chaal amount leaves and the main menu loads.
         // CoinsPerChaal is still set afterwards, because nothing returns early.
-        if (SelfPlayerProfileDataHandler.Instance.TotalChipsWithThePlayer < CoinsPerChaal)
+        if (SelfPlayerProfileDataHandler.Instance.TotalChipsWithThePlayer < iCoinsPerChaal)
         {
             SendEventLeaveTable();
             SceneManager.LoadScene("EntryMainMenu");
         }
 
-        TeenPattiGameplayHandler.Instance.CoinsPerChaal = (long)socketEvent.data.GetField("CoinsPerChaal").f;
+        TeenPattiGameplayHandler.Instance.CoinsPerChaal = iCoinsPerChaal;
     }
 
     void OnAwardingWinner(SocketIOEvent socketEvent)

@@ -515,7 +515,7 @@ public class PlayerHandlerBase : MonoBehaviour
     {
         Debug.Log("------------ Player receiving cards -------- : " + arrCardData.Count);
         float _fCardWidthBase = 0.022f;
-        float fDistributionInitiationDelay = 0.2f;
+        float fDistributionInitiationDelay;
 
         float fDelayBetweenCards = 0.75f;
         for (int iCount = 0; iCount < arrCardData.Count; iCount++)

@@ -232,8 +232,7 @@ public class SelfPlayerHandler : PlayerHandlerBase
 
     public bool PerformDefaultActionSelected()
     {
-        bool ret = DefaultActionSelected();
-        return ret;
+        return DefaultActionSelected();
     }
 
     public override void OnHandDeActivate()

@@ -768,7 +768,6 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
         }
 
         GameObject goTemp = Instantiate(_goMoneyWithCoin);
-        MoneyWithCoinHandler moneyWithCoinHandler = goTemp.GetComponent<MoneyWithCoinHandler>();   
         
             Vector3 vtempPos = Vector3.zero;
             if (iPlayerSeatingID == _selfPlayerHandler._iNetworkSeatingPositionID)
@@ -796,7 +795,6 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
 
         Vector3 vTarget = Vector3.zero;
 
-        int iTargetPlayer = -1;
         // Every other active, visible opponent gets its own show indicator aimed from the player
         // calling show.
         for (int iotherPlayerArrayIndex = 0; iotherPlayerArrayIndex < _arrOtherPlayers.Count; ++iotherPlayerArrayIndex)
@@ -807,9 +805,6 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                 {
                     if (_arrOtherPlayers[iotherPlayerArrayIndex].getPlayerState() == ePlayerState.Playing_Active)
                     {
-                        iTargetPlayer = _arrOtherPlayers[iotherPlayerArrayIndex]._iNetworkSeatingPositionID;
-
-                        vTarget = Vector3.zero;
                         vTarget = _arrOtherPlayers[iotherPlayerArrayIndex].getPosition();
 
                         GameObject goTemp1 = Instantiate(_goShowIndicator);
@@ -845,8 +840,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                 miPrevChipsAddedPlayerSeatingId = _selfPlayerHandler._iNetworkSeatingPositionID;
                 GameObject goTemp = Instantiate(_goMoneyWithCoin);
                 MoneyWithCoinHandler moneyWithCoinHandler = goTemp.GetComponent<MoneyWithCoinHandler>();
-                Vector3 vtempPos = Vector3.zero;
-                vtempPos = _selfPlayerHandler.getPosition();
+                Vector3 vtempPos = _selfPlayerHandler.getPosition();
               
                 moneyWithCoinHandler.AddMoneyToTable(vtempPos, new Vector3(0, 0, 0), miCoinsPerChaal, false);
                 moneyWithCoinHandler._textCoinsValue.text = string.Empty + GameConstants.getChipsValInDisplayFormat(miCoinsPerChaal);
@@ -871,8 +865,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                     miPrevChipsAddedPlayerSeatingId = _selfPlayerHandler._iNetworkSeatingPositionID;
                     GameObject goTemp1 = Instantiate(_goMoneyWithCoin);
                     MoneyWithCoinHandler moneyWithCoinHandler1 = goTemp1.GetComponent<MoneyWithCoinHandler>();
-                    Vector3 vtempPos1 = Vector3.zero;
-                    vtempPos1 = _selfPlayerHandler.getPosition();
+                    Vector3 vtempPos1 = _selfPlayerHandler.getPosition();
 
                     moneyWithCoinHandler1.AddMoneyToTable(vtempPos1, new Vector3(0, 0, 0), miCoinsPerChaal, false);
                     moneyWithCoinHandler1._textCoinsValue.text = GameConstants.getChipsValInDisplayFormat(miCoinsPerChaal);
@@ -903,8 +896,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                     miPrevChipsAddedPlayerSeatingId = _selfPlayerHandler._iNetworkSeatingPositionID;
                     GameObject goTemp1 = Instantiate(_goMoneyWithCoin);
                     MoneyWithCoinHandler moneyWithCoinHandler1 = goTemp1.GetComponent<MoneyWithCoinHandler>();
-                    Vector3 vtempPos1 = Vector3.zero;
-                    vtempPos1 = _selfPlayerHandler.getPosition();           
+                    Vector3 vtempPos1 = _selfPlayerHandler.getPosition();           
 
                     moneyWithCoinHandler1.AddMoneyToTable(vtempPos1, new Vector3(0, 0, 0), miCoinsPerChaal / 2, false);
 
@@ -944,8 +936,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
 
                     GameObject goTemp2 = Instantiate(_goMoneyWithCoin);
                     MoneyWithCoinHandler moneyWithCoinHandler2 = goTemp2.GetComponent<MoneyWithCoinHandler>();
-                    Vector3 vtempPos2 = Vector3.zero;
-                    vtempPos2 = _selfPlayerHandler.getPosition();
+                    Vector3 vtempPos2 = _selfPlayerHandler.getPosition();
                     Debug.Log("----------------------------- Adding money to table ---------------");
                     moneyWithCoinHandler2.AddMoneyToTable(vtempPos2, new Vector3(0, 0, 0), miCoinsPerChaal, false);
                     moneyWithCoinHandler2._textCoinsValue.text = GameConstants.getChipsValInDisplayFormat(miCoinsPerChaal);
@@ -1015,10 +1006,9 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
         {
 
             case ePlayerStepType.Double:
-                Vector3 vtempPos = Vector3.zero;
                 GameObject goTemp = Instantiate(_goMoneyWithCoin);
                 MoneyWithCoinHandler moneyWithCoinHandler = goTemp.GetComponent<MoneyWithCoinHandler>();
-                vtempPos = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
+                Vector3 vtempPos = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
                 moneyWithCoinHandler.AddMoneyToTable(vtempPos, new Vector3(0, 0, 0), miCoinsPerChaal, false);
                 moneyWithCoinHandler._textCoinsValue.text = GameConstants.getChipsValInDisplayFormat(miCoinsPerChaal);
 
@@ -1027,10 +1017,9 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                 break;
             case ePlayerStepType.Chaal:
 
-                Vector3 vtempPos1 = Vector3.zero;
                 GameObject goTemp1 = Instantiate(_goMoneyWithCoin);
                 MoneyWithCoinHandler moneyWithCoinHandler1 = goTemp1.GetComponent<MoneyWithCoinHandler>();
-                vtempPos1 = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
+                Vector3 vtempPos1 = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
                 moneyWithCoinHandler1.AddMoneyToTable(vtempPos1, new Vector3(0, 0, 0), miCoinsPerChaal, false);
                 moneyWithCoinHandler1._textCoinsValue.text = GameConstants.getChipsValInDisplayFormat(miCoinsPerChaal);
 
@@ -1040,8 +1029,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
             case ePlayerStepType.Blind:
                 GameObject goTemp2 = Instantiate(_goMoneyWithCoin);
                 MoneyWithCoinHandler moneyWithCoinHandler2 = goTemp2.GetComponent<MoneyWithCoinHandler>();
-                Vector3 vtempPos2 = Vector3.zero;
-                vtempPos2 = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
+                Vector3 vtempPos2 = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
                 // Opponent blind stakes are half the chaal, the same as the self player's.
                 moneyWithCoinHandler2.AddMoneyToTable(vtempPos2, new Vector3(0, 0, 0), miCoinsPerChaal / 2, false);
                 moneyWithCoinHandler2._textCoinsValue.text = GameConstants.getChipsValInDisplayFormat(miCoinsPerChaal / 2);
@@ -1055,10 +1043,9 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                 break;
             case ePlayerStepType.Show:
                 _gameState = eTeenPattiGameState.Playing_ShowGiven;
-                Vector3 vtempPos4 = Vector3.zero;
                 GameObject goTemp4 = Instantiate(_goMoneyWithCoin);
                 MoneyWithCoinHandler moneyWithCoinHandler4 = goTemp4.GetComponent<MoneyWithCoinHandler>();
-                vtempPos4 = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
+                Vector3 vtempPos4 = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
                 moneyWithCoinHandler4.AddMoneyToTable(vtempPos4, new Vector3(0, 0, 0), miCoinsPerChaal, false);
                 moneyWithCoinHandler4._textCoinsValue.text = GameConstants.getChipsValInDisplayFormat(miCoinsPerChaal);
 
@@ -1150,10 +1137,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
         else
         {
 
-            // The first formula is replaced on the next line; only the value from
-            // GetPhysicalLocationForNetworkSeatingID is used to pick the seat slot.
-            int iIndex = (seatingID + _selfPlayerHandler._iNetworkSeatingPositionID - 2) % 5;
-            iIndex = TeenPattiGameGenericFunctions.GetPhysicalLocationForNetworkSeatingID(seatingID, _selfPlayerHandler._iNetworkSeatingPositionID);
+            int iIndex = TeenPattiGameGenericFunctions.GetPhysicalLocationForNetworkSeatingID(seatingID, _selfPlayerHandler._iNetworkSeatingPositionID);
 
             // A slot index outside the list means there is no seat to show this player in, so they
             // are ignored.

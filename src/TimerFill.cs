@@ -1,4 +1,3 @@
-using UnityEngine; 
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -699,9 +699,9 @@ public class NetworkInterfaceHandler : MonoBehaviour
 
         // ChipsPerHand arrives as a string. long.Parse throws on an empty value or on a decimal
         // such as "10.5".
-        long CPH = long.Parse(socketEvent.data.GetField("ChipsPerHand").str);
-        Debug.Log("################ ---------------------------------------- chipsPerHand  : " + CPH);
-        TeenPattiGameplayHandler.Instance.ChipsPerHand = CPH;
+        long iChipsPerHand = long.Parse(socketEvent.data.GetField("ChipsPerHand").str);
+        Debug.Log("################ ---------------------------------------- chipsPerHand  : " + iChipsPerHand);
+        TeenPattiGameplayHandler.Instance.ChipsPerHand = iChipsPerHand;
 
         // All other-player slots are cleared and hidden before re-seating, so seats from an
         // earlier table do not stay on screen.
@@ -896,10 +896,10 @@ public class NetworkInterfaceHandler : MonoBehaviour
         //close open screens
         TeenPattiGameplayHandler.Instance.OnClosingCurrentGame(true);
 
-        long CPH = long.Parse(socketEvent.data.GetField("ChipsPerHand").str);
-        Debug.Log("################ ---------------------------------------- chipsPerHand  : " + CPH);
+        long iChipsPerHand = long.Parse(socketEvent.data.GetField("ChipsPerHand").str);
+        Debug.Log("################ ---------------------------------------- chipsPerHand  : " + iChipsPerHand);
         
-        TeenPattiGameplayHandler.Instance.ChipsPerHand = CPH;
+        TeenPattiGameplayHandler.Instance.ChipsPerHand = iChipsPerHand;
 
         // As in the join handlers, a decimal is cut off, so "1250.75" becomes 1250.
         long iChipsOnCurrentHand = long.Parse(socketEvent.data.GetField("ChipsOnTable").str.Split('.')[0]);
@@ -1068,10 +1068,10 @@ public class NetworkInterfaceHandler : MonoBehaviour
 
         else if (iTableState == (int)eTeenPattiGameState.Playing_In_TimeCounter)
         {
-            long CPH = long.Parse(socketEvent.data.GetField("ChipsPerHand").str);
+            long iChipsPerHand = long.Parse(socketEvent.data.GetField("ChipsPerHand").str);
 
-            TeenPattiGameplayHandler.Instance.ChipsPerHand = CPH;
-            Debug.Log(" In Current status update : " + CPH);
+            TeenPattiGameplayHandler.Instance.ChipsPerHand = iChipsPerHand;
+            Debug.Log(" In Current status update : " + iChipsPerHand);
 
             long iChipsOnCurrentHand = long.Parse(socketEvent.data.GetField("ChipsOnTable").str.Split('.')[0]);
             TeenPattiGameplayHandler.Instance.ChipsOnTheTable = iChipsOnCurrentHand;
@@ -1343,9 +1343,9 @@ public class NetworkInterfaceHandler : MonoBehaviour
         int iStepTaken = (int)socketEvent.data.GetField("StepTaken").f;
         int iNextHand = (int)socketEvent.data.GetField("NextHand").f;
 
-        long CPH = long.Parse(socketEvent.data.GetField("ChipsPerHand").str);
-        TeenPattiGameplayHandler.Instance.ChipsPerHand = CPH;
-        Debug.Log(" ---------- Chips per hand in player step taken : " + CPH);
+        long iChipsPerHand = long.Parse(socketEvent.data.GetField("ChipsPerHand").str);
+        TeenPattiGameplayHandler.Instance.ChipsPerHand = iChipsPerHand;
+        Debug.Log(" ---------- Chips per hand in player step taken : " + iChipsPerHand);
 
         string strChipsOnCurrentHand = string.Empty + socketEvent.data.GetField("ChipsOnTable").str; 
 
@@ -1428,7 +1428,7 @@ public class NetworkInterfaceHandler : MonoBehaviour
             }
             // The chaal amount is taken from another player's step only, never from self's own
             // step.
-            TeenPattiGameplayHandler.Instance.CoinsPerChaal = CPH;
+            TeenPattiGameplayHandler.Instance.CoinsPerChaal = iChipsPerHand;
         }
 
         // A pack does not move the turn here, since the server sends the next turn in a separate

@@ -132,11 +132,11 @@ public class PlayerHandlerBase : MonoBehaviour
         }
         else
         {
-            JSONObject jsonSaveUserScore = new JSONObject(www.text);
+            JSONObject jsonProfilePicResponse = new JSONObject(www.text);
             // A response without profilePic leaves the picture as it was.
-            if (jsonSaveUserScore.HasField("profilePic"))
+            if (jsonProfilePicResponse.HasField("profilePic"))
             {
-                string strImageUrl = jsonSaveUserScore.GetField("profilePic").str;
+                string strImageUrl = jsonProfilePicResponse.GetField("profilePic").str;
 
                 StartCoroutine(IGetPicFromURL(strImageUrl));
             }
@@ -514,7 +514,7 @@ public class PlayerHandlerBase : MonoBehaviour
     public virtual void ReceiveCards(List<CardData> arrCardData, bool bPlaceAtTargetPositionDirectly = false)
     {
         Debug.Log("------------ Player receiving cards -------- : " + arrCardData.Count);
-        float _fCardWidthBase = 0.022f;
+        float fCardWidthBase = 0.022f;
         float fDistributionInitiationDelay;
 
         float fDelayBetweenCards = 0.75f;
@@ -539,7 +539,7 @@ public class PlayerHandlerBase : MonoBehaviour
                 
                 vPosition.y -= 0.064125f;
                    // Other seats' cards step 0.0242 apart, e.g. card 2 sits at x + 0.0464.
-                   vPosition.x += (_fCardWidthBase * iCount * 1.1f) - 0.002f;
+                   vPosition.x += (fCardWidthBase * iCount * 1.1f) - 0.002f;
                 
                 
                 vPosition.z -= 0.01f* iCount;
@@ -555,7 +555,7 @@ public class PlayerHandlerBase : MonoBehaviour
             {
                vPosition.y -= 0.015f;
                 // Own cards step 0.038 apart from a 0.09 start, e.g. card 2 at x + 0.166.
-                vPosition.x += (_fCardWidthBase + 0.016f) * iCount + 0.09f;
+                vPosition.x += (fCardWidthBase + 0.016f) * iCount + 0.09f;
                 // Each later card is nearer the camera so it draws on top.
                 vPosition.z -= 0.01f * iCount;
 

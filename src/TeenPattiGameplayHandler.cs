@@ -698,7 +698,7 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
         MoneyWithCoinHandler moneyWithCoinHandler = goTemp.GetComponent<MoneyWithCoinHandler>();
 
         Vector3 vtempPos = Vector3.zero;
-        long mChipsToSubtract =0;
+        long iChipsToSubtract =0;
         if (iPlayerSeatingID == _selfPlayerHandler._iNetworkSeatingPositionID)
         {
             if (SelfPlayerProfileDataHandler.Instance.TotalChipsWithThePlayer < miCoinsPerChaal)
@@ -709,8 +709,8 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
             vtempPos = _selfPlayerHandler.getPosition();
             // A forced side show costs one chaal plus 1% of the pot, truncated toward zero. With a
             // chaal of 5000 and 40000 on the table, 5000 + 400 = 5400 is deducted.
-            mChipsToSubtract = miCoinsPerChaal + (long)(miChipsOnTable * 0.01f);
-            _selfPlayerHandler.UpdateChipsWithPlayerAction(mChipsToSubtract, false);
+            iChipsToSubtract = miCoinsPerChaal + (long)(miChipsOnTable * 0.01f);
+            _selfPlayerHandler.UpdateChipsWithPlayerAction(iChipsToSubtract, false);
 
 
         }
@@ -1043,20 +1043,20 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
                 break;
             case ePlayerStepType.Show:
                 _gameState = eTeenPattiGameState.Playing_ShowGiven;
-                GameObject goTemp4 = Instantiate(_goMoneyWithCoin);
-                MoneyWithCoinHandler moneyWithCoinHandler4 = goTemp4.GetComponent<MoneyWithCoinHandler>();
-                Vector3 vtempPos4 = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
-                moneyWithCoinHandler4.AddMoneyToTable(vtempPos4, new Vector3(0, 0, 0), miCoinsPerChaal, false);
-                moneyWithCoinHandler4._textCoinsValue.text = GameConstants.getChipsValInDisplayFormat(miCoinsPerChaal);
+                GameObject goTemp3 = Instantiate(_goMoneyWithCoin);
+                MoneyWithCoinHandler moneyWithCoinHandler3 = goTemp3.GetComponent<MoneyWithCoinHandler>();
+                Vector3 vtempPos3 = _arrOtherPlayers[iArrayIndex]._vPositionForCoinsPlacement;
+                moneyWithCoinHandler3.AddMoneyToTable(vtempPos3, new Vector3(0, 0, 0), miCoinsPerChaal, false);
+                moneyWithCoinHandler3._textCoinsValue.text = GameConstants.getChipsValInDisplayFormat(miCoinsPerChaal);
 
                 StartCoroutine(IOnShowCardsFromAPlayer());
 
                OnSomePlayerShowIndicatorHandling(_arrOtherPlayers[iArrayIndex]._iNetworkSeatingPositionID);
 
                 _arrOtherPlayers[iArrayIndex].OnShowStepTaken();
-                for (int iCount1 = 0; iCount1 < _arrOtherPlayers.Count; ++iCount1)
+                for (int iCount = 0; iCount < _arrOtherPlayers.Count; ++iCount)
                 {
-                    _arrOtherPlayers[iCount1]._imgDindicator.SetActive(false);
+                    _arrOtherPlayers[iCount]._imgDindicator.SetActive(false);
                 }
                 break;
 
@@ -1360,9 +1360,9 @@ public class TeenPattiGameplayHandler : MonoBehaviour{
             }
             if (_selfPlayerHandler._iNetworkSeatingPositionID == iDPlayerNetworkID)
             {
-                for (int ij = 0; ij < _arrOtherPlayers.Count; ij++)
+                for (int i = 0; i < _arrOtherPlayers.Count; i++)
                 {
-                    _arrOtherPlayers[ij]._imgDindicator.SetActive(false);
+                    _arrOtherPlayers[i]._imgDindicator.SetActive(false);
                 }
 
                 _selfPlayerHandler._imgDindicator.SetActive(true);

@@ -59,7 +59,6 @@ public class CFacebookHelper
         // Otherwise the interactive login runs.
         if (FB.IsLoggedIn && prevLoginData != string.Empty)
         {
-            string _FBuserData = prevLoginData;
             _UserData = new JSONObject(prevLoginData);
             // The callback receives the saved data only if the session is still valid after the
             // refresh. If it is not, it receives an empty string, as every failure does.
@@ -71,7 +70,7 @@ public class CFacebookHelper
                     _LoggedIn = true;
                     _DebugLogText = "Logging in with previous data";
                     _AccessToken = Facebook.Unity.AccessToken.CurrentAccessToken.TokenString;
-                    callback(_FBuserData);
+                    callback(prevLoginData);
                 }
                 else
                 {
@@ -216,10 +215,10 @@ public class CFacebookHelper
                     else if (!string.IsNullOrEmpty(result.RawResult))
                     {
                         Debug.Log(" Received Response : " + result.RawResult);
-                        JSONObject _userData = new JSONObject(result.RawResult);
+                        JSONObject jsonUserData = new JSONObject(result.RawResult);
 
                         // Takes the "name" field of the /me reply as the display name.
-                        _PlayerName = _userData.GetField("name").str;
+                        _PlayerName = jsonUserData.GetField("name").str;
                         if ( _NameLoaded != null )
                         {
                             _NameLoaded();

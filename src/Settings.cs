@@ -134,8 +134,6 @@ private string mFacebookUserId = string.Empty;
 	void DoFacebookLogin()
 	{
 		// We start the login process now
-		CFacebookHelper Helper = CFacebookHelper.Instance;
-
 		// Here we request the permission we might need for our game.
 		// IMPORTANT : Some permissions require for your facebook app to pass a Review to get those extended permission
 		List<string> permissions = new List<string>();
@@ -144,7 +142,7 @@ private string mFacebookUserId = string.Empty;
 		permissions.Add("email");
 		permissions.Add("user_friends");
 		permissions.Add("user_photos");
-		Helper.DoLogin(permissions, HandleLoginResponse);
+		CFacebookHelper.Instance.DoLogin(permissions, HandleLoginResponse);
 
 		// This is the callback function that will called after the login process is done
 	}
